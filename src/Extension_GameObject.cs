@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public static class Extension_GameObject
+{
+    public static void Pass(this Component comp) { }
+
+    public static void ActiveFalse(this GameObject go)
+        => go.gameObject.SetActive(false);
+
+    public static void ActiveTrue(this GameObject go)
+        => go.gameObject.SetActive(true);
+
+    /// <summary>
+    /// True for an object Unity has destroyed: it compares equal to null but is not a real null
+    /// reference.
+    /// </summary>
+    public static bool IsDestroyed(this GameObject gameObject)
+        => gameObject == null && ReferenceEquals(gameObject, null) == false;
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Field {
+    /// <summary>
+    /// A marker attribute with no members.
+    /// </summary>
+    internal class HideOnInspectorAttribute : Attribute {
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using UnityEngine;
+using Com.LuisPedroFonseca.ProCamera2D;
+
+public class Skill_JX_U : Skill_Shoot
+{
+	[SerializeField]
+	private float smoothConvertingTime;
+
+	private float originXOffset;
+	private Transform originCamTarget;
+	protected override void Active(Attack attack, TargetTags targetTags)
+	{
+		PlayLoopSound();
+		base.Active(attack, targetTags);
+
+		// The camera target and offset are saved here so OnDestroyBullet can restore them after
+		// following the bullet.
+		originCamTarget = ProCamera2D.Instance.CameraTargets[0].TargetTransform;
+		originXOffset = ProCamera2D.Instance.CameraTargets[0].TargetOffset.x;
+
+		// The camera follows the bullet with almost no smoothing. The owner is locked and
+		// invincible until the bullet is gone.
+		ProCamera2D.Instance.HorizontalFollowSmoothness = 0.01f;
+		ProCamera2D.Instance.CameraTargets[0].TargetTransform = shootedBullet.transform;
+		ProCamera2D.Instance.CameraTargets[0].TargetOffset.x = 0;
+
+		((Champion)owner).Lock();
+		((Champion)owner).Invinsible(true, this);
+
+		activing.Add(this);
+		shootedBullet.OnDestroy += OnDestroyBullet;
+		
+	}
+	private void OnDestroyBullet()
+	{
+		Invoke("StopLoopSound", 0.3f);
+		Action a = () => {
+			ProCamera2DShake.Instance.Shake("Explosion(Large)");
+
+			ProCamera2D.Instance.CameraTargets[0].TargetTransform = originCamTarget;
+			ProCamera2D.Instance.CameraTargets[0].TargetOffset.x = originXOffset;
+			shootedBullet.OnDestroy -= OnDestroyBullet;
+
+			((Champion)owner).UnLock();
+			owner.Invinsible(false, this);
+		};
+
+		activing.Remove(this);
+
+		// The camera restore, the unlock and the end of invincibility wait 0.4s, letting the
+		// explosion shake play while the camera is still on the impact point.
+		StartCoroutine(a.After(0.4f));
+	}
+}
