@@ -87,6 +87,13 @@ public partial class AdvScrollingBackground : MonoBehaviour {
         }
     }
 
+    public void Disable() {
+        foreach (var sr in srs) {
+            sr.DOFade(0, animatingTime);
+        }
+        StartCoroutine(Extension_Coroutine.After(() => gameObject.SetActive(false), animatingTime));
+    }
+
     private void Update() {
         if (chaseCamera) {
             SetX(Camera.main.transform.position.x * -rate);

@@ -28,4 +28,13 @@ public static class Extension_Cast
 
         return result;
     }
+
+    public static byte[] ToByteArray(this string str) => System.Text.Encoding.UTF8.GetBytes(str);
+
+    public static string ConvertToString(this byte[] bytes) => System.Text.Encoding.UTF8.GetString(bytes);
+
+    /// <summary>
+    /// Minutes and seconds, e.g. 125 seconds gives "02:05".
+    /// </summary>
+    public static string ToStringMS(this TimeSpan span) => $"{(int)span.TotalMinutes:00}:{span.Seconds:00}";
 }

@@ -16,4 +16,10 @@ public static class Extension_GameObject
     /// </summary>
     public static bool IsDestroyed(this GameObject gameObject)
         => gameObject == null && ReferenceEquals(gameObject, null) == false;
+
+    public static void SetLocalPosX(this Transform transform, float x)
+        => transform.localPosition = new Vector3(x, transform.localPosition.y, transform.localPosition.z);
+
+    public static void SetPosY(this Transform transform, float y)
+        => transform.position = new Vector3(transform.position.x, y, transform.position.z);
 }

@@ -10,4 +10,9 @@ public static class Extension_UI
         cb.normalColor = color;
         button.colors = cb;
     }
+
+    public static void SetInt(this Text text, int value)
+    {
+        text.text = value.ToString();
+    }
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Field;
-using Field.Stage;
+using static Field.Stage;
 
 /// <summary>
 /// Quest that succeeds when a tier stage at or above tierLimit ends with fewer hits taken than

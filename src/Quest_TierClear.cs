@@ -1,6 +1,6 @@
 using UnityEngine;
 using Field;
-using Field.Stage;
+using static Field.Stage;
 
 /// <summary>
 /// Quest that completes when a tier stage at or above tierLimit ends.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public abstract class StaticPrefab<T> : MonoBehaviour where T : StaticPrefab<T>
+public abstract class StaticPrefab<T> : StaticPrefab where T : StaticPrefab<T>
 {
     private static T instance_;
     private bool isInitialized;
@@ -36,10 +36,25 @@ public abstract class StaticPrefab<T> : MonoBehaviour where T : StaticPrefab<T>
 
     protected virtual void Awake()
     {
+        // Instance is set when the object is created, so the last created object becomes the instance.
+        instance_ = this as T;
         if(isInitialized == false)
         {
             Initialize();
             isInitialized = true;
         }
+    }
+}
+public class StaticPrefab : MonoBehaviour
+{
+    private void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    private void Update()
+    {
+
     }
 }

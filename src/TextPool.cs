@@ -17,6 +17,16 @@ public partial class TextEffect_Multiple : ITextEffect
 
     [SerializeField]
     private ITextEffect[] effects;
+
+    /// <summary>
+    /// Runs every effect at once; after during the text is hidden, which returns it to its pool.
+    /// </summary>
+    public void Effect(Text text)
+    {
+        foreach (var effect in effects)
+            effect.Effect(text);
+        DOTween.To(() => 0f, _ => { }, 1f, during).OnComplete(() => text.gameObject.SetActive(false));
+    }
 }
 
 [Serializable]

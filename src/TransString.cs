@@ -24,7 +24,7 @@ public class TransString
     private string formId;
     private Type type;
 
-    public TransString(string form, Type type)
+    public TransString(string form, Type type = Type.Id)
     {
         this.type = type;
         this.form = form;

@@ -93,9 +93,9 @@ namespace Field
             
             // Three time scales layered over 1, 2 and 3 seconds, so the slowdown eases back in
             // steps.
-            TimeManager.AddTimeScale(0.3f, span: 1);
-            TimeManager.AddTimeScale(0.5f, span: 2);
-            TimeManager.AddTimeScale(0.7f, span: 3);
+            TimeManager.AddTimeScale(0.3f, removeAfter: 1);
+            TimeManager.AddTimeScale(0.5f, removeAfter: 2);
+            TimeManager.AddTimeScale(0.7f, removeAfter: 3);
             
             EffectAnimator.Play("pang", boss.GetPosition(), new Vector3(7,7,7));
             EffectAnimator.Play("pang", boss.GetPosition(), new Vector3(10,10,10));
@@ -180,7 +180,7 @@ namespace Field
             {
                 maxLoop--;
                 
-                var pos = boss.GetPosition();
+                Vector3 pos = boss.GetPosition();
                 var target = pos + new Vector3(UnityEngine.Random.Range(-range, range),
                                  UnityEngine.Random.Range(-range, range), 0.5f);
 

@@ -25,7 +25,7 @@ namespace Field
         void Start()
         {
             var monsters = monsterMarks
-                .Select(s => s.submitted.GetSpanwed<Monster>())
+                .Select(s => (s.submitted as Spawner).GetSpanwed<Monster>())
                 .ToArray();
 
             // Countdown shared by all monster death handlers; the boss appears only when the last

@@ -142,6 +142,15 @@ namespace Field
       return this;
     }
 
+    /// <summary>
+    /// Shows the run's gold and follows it.
+    /// </summary>
+    public void EnableGold()
+    {
+      goldText.gameObject.SetActive(true);
+      StageManager.gold.AddUpdateEvent(SetGold);
+    }
+
     private void SetGold(int gold)
     {
       goldText.text = gold.ToString();

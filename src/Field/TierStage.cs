@@ -364,7 +364,7 @@ namespace Field
 
 			isSubmitted = true;
 
-			GenerateOption currentOption = option;
+			Stage.GenerateOption currentOption = option;
 
 			// Challenger is the top tier, so the run ends with the final dialog instead of tier++.
 			if (currentOption.tier == Tier.Challenger)

@@ -82,6 +82,24 @@ namespace MiniGame
         }
 
         /// <summary>
+        /// Shows the results of a run: the illustration, the values, the tickets left (retry needs
+        /// one), then the panel and its entrance.
+        /// </summary>
+        public void Float(string illustId, int gold, int gem, int score, int highScore, int maxTicket, int ticket)
+        {
+            illustImage.sprite = SpriteStorage.GetChampionFullSprite(illustId);
+            goldText.SetInt(gold);
+            gemText.SetInt(gem);
+            scoreText.SetInt(score);
+            highScoreText.SetInt(highScore);
+            ticketBar.Initialize(maxTicket, ticket);
+            retryButton.interactable = 0 < ticket;
+
+            floatingUI.Float();
+            StartCoroutine(Floating());
+        }
+
+        /// <summary>
         /// WaitForSeconds follows Time.timeScale, so these waits run on scaled time. The tweens use
         /// SetUpdate(true) and run on unscaled time.
         /// </summary>

@@ -1,0 +1,5 @@
+public class UpdatableFloat : Updatable<float>
+{
+    public UpdatableFloat(float value) : base(value)
+    { }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine: Canvas and CanvasGroup (values kept, nothing drawn).
+namespace UnityEngine
+{
+    public sealed class Canvas : Behaviour
+    {
+        public static void ForceUpdateCanvases() { }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] float m_Alpha = 1f;
+        [SerializeField] bool m_Interactable = true;
+        [SerializeField] bool m_BlocksRaycasts = true;
+        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
+        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
+    }
+}
