@@ -14,7 +14,7 @@ public static class Program
     {
         Start(args.Length > 0 ? args[0] : "TitleScene");
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while (!PlayerLoop.QuitRequested && (line = Console.ReadLine()) != null)
         {
             line = line.Trim();
             if (line == "quit") break;
@@ -22,7 +22,7 @@ public static class Program
             try { Console.WriteLine(Command(line)); }
             catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
         }
-        PlayerLoop.Quit();
+        if (!PlayerLoop.QuitRequested) PlayerLoop.Quit();
         return 0;
     }
 

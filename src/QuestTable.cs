@@ -63,7 +63,7 @@ public class QuestTable : SingletonScriptableObject<QuestTable>
                         if (tier != _tierLimit.ToLower())
                             continue;
 
-                        tierLimit = (Tier)i;
+                        tierLimit = (Tier)Enum.GetValues(typeof(Tier)).GetValue(i);
                         break;
                     }
                 }

@@ -61,7 +61,7 @@ namespace UnityEngine
             if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
             if (destroyed || gameObjectRef == null || !gameObjectRef.activeInHierarchy)
             {
-                Debug.LogWarning("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
             return Coroutines.Start(this, routine);

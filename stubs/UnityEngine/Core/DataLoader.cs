@@ -253,6 +253,15 @@ namespace UnityEngine.StandIn
             if (t == typeof(Quaternion) && e.ValueKind == JsonValueKind.Array && e.GetArrayLength() == 3)
                 return Quaternion.Euler((Vector3)ReadValue(e, typeof(Vector3), ctx));
             if (typeof(Object).IsAssignableFrom(t)) return ReadObjectRef(e, t, ctx);
+            if (t.IsArray && t.GetArrayRank() == 2)
+            {
+                var et = t.GetElementType();
+                var rows = e.EnumerateArray().Select(r => r.EnumerateArray().ToArray()).ToArray();
+                var arr = Array.CreateInstance(et, rows.Length, rows.Length == 0 ? 0 : rows.Max(r => r.Length));
+                for (int i = 0; i < rows.Length; i++)
+                    for (int j = 0; j < rows[i].Length; j++) arr.SetValue(ReadValue(rows[i][j], et, ctx), i, j);
+                return arr;
+            }
             if (t.IsArray)
             {
                 var et = t.GetElementType();

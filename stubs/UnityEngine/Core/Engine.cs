@@ -237,16 +237,30 @@ namespace UnityEngine.StandIn
             }
         }
 
+        // Destroys the root objects that match (again for objects their OnDestroy creates, a few passes), then drops them.
+        internal static void DestroyRoots(Func<GameObject, bool> which)
+        {
+            for (int pass = 0; pass < 5; pass++)
+            {
+                var roots = objects.Where(g => !g.destroyed && g.transformRef.parentRef == null && which(g)).ToArray();
+                if (roots.Length == 0) break;
+                foreach (var g in roots) DestroyNow(g);
+            }
+            objects.RemoveAll(g => g.destroyed);
+            behaviours.RemoveAll(b => b.destroyed);
+        }
+
         internal static void DestroyAll()
         {
-            foreach (var g in objects.ToArray())
-                if (!g.destroyed && g.transformRef.parentRef == null) DestroyNow(g);
+            DestroyRoots(g => true);
+            foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear();
             behaviours.Clear();
             heldList.Clear();
             holdDepth = 0;
             toDestroy.Clear();
             delayedDestroys.Clear();
+            sceneNames.Clear();
             ActiveHandle = 0;
             ActiveName = "";
         }

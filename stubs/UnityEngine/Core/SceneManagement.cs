@@ -76,10 +76,7 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered (PlayerLoop.RegisterScene).");
                 return;
             }
-            foreach (var g in Engine.SceneObjects().ToArray())
-                if (!g.destroyed && g.transformRef.parentRef == null && g.sceneHandle != Engine.DontDestroyHandle) Engine.DestroyNow(g);
-            Engine.objects.RemoveAll(g => g.destroyed);
-            Engine.behaviours.RemoveAll(b => b.destroyed);
+            Engine.DestroyRoots(g => g.sceneHandle != Engine.DontDestroyHandle);
             Engine.NewScene(name);
             loading = true;
             Engine.BeginHold();

@@ -15,8 +15,8 @@ namespace UnityEngine
     {
         [SerializeField] RuntimeAnimatorController m_Controller;
         [SerializeField] float m_Speed = 1f;
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        string state = "";
+        [System.NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        [System.NonSerialized] string state = "";
 
         public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; } }
         public float speed { get { return m_Speed; } set { m_Speed = value; } }

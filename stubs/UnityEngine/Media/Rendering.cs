@@ -63,7 +63,7 @@ namespace UnityEngine
         [SerializeField] string m_SortingLayerName = "Default";
         [SerializeField] int m_SortingOrder;
         [SerializeField] Material m_Material;
-        bool instanced;
+        [NonSerialized] bool instanced;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
