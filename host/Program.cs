@@ -48,7 +48,7 @@ public static class Program
             case "tap":
                 var button = Find(rest).GetComponent<Button>();
                 if (button == null) return "no button on " + rest;
-                if (button.interactable) button.onClick.Invoke();
+                button.Press();
                 PlayerLoop.Frame();
                 return "ok";
             case "call": return Call(rest);

@@ -79,7 +79,7 @@ namespace UnityEngine.StandIn
                 var ft = f.FieldType;
                 object v = null;
                 if (ft == typeof(string)) v = "";
-                else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+                else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()]);
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
                 else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && UnitySerializable(ft) && ft != target.GetType())
                 {

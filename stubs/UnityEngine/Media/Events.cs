@@ -13,8 +13,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<Delegate> calls;
         internal List<Delegate> Calls { get { return calls ?? (calls = new List<Delegate>()); } }
         protected void Add(Delegate call) { Calls.Add(call); }
-        protected void Remove(Delegate call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
         protected Delegate[] Snapshot() { return Calls.ToArray(); }
     }
 
@@ -22,7 +20,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (UnityAction c in Snapshot()) c(); }
     }
 
@@ -30,7 +27,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Snapshot()) c(arg0); }
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+    public enum AnalyticsResult { Ok }
 
     public static class Analytics
     {
@@ -37,18 +37,11 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     public static class Advertisement
     {
-        public static bool isInitialized { get; private set; }
-        public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
-        public static bool IsReady() { return true; }
         public static bool IsReady(string placementId) { return true; }
-        public static void Show() { Show(null, null); }
-        public static void Show(string placementId) { Show(placementId, null); }
-        public static void Show(ShowOptions showOptions) { Show(null, showOptions); }
 
         // The ad "plays" at once and reports that it was watched to the end.
         public static void Show(string placementId, ShowOptions showOptions)

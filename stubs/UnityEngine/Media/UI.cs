@@ -68,14 +68,9 @@ namespace UnityEngine.UI
                     if (g.enabled && !g.interactable) return false;
             return true;
         }
-
-        protected static bool IsLeft(PointerEventData eventData)
-        {
-            return eventData == null || eventData.button == PointerEventData.InputButton.Left;
-        }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
@@ -88,8 +83,6 @@ namespace UnityEngine.UI
             if (!IsActive() || !IsInteractable()) return;
             onClick.Invoke();
         }
-
-        public virtual void OnPointerClick(PointerEventData eventData) { if (IsLeft(eventData)) Press(); }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
@@ -113,7 +106,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsLeft(eventData) && IsActive() && IsInteractable()) isOn = !isOn;
+            if ((eventData == null || eventData.button == PointerEventData.InputButton.Left) && IsActive() && IsInteractable()) isOn = !isOn;
         }
     }
 
