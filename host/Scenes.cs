@@ -8,7 +8,7 @@ public static partial class Scenes
 {
     public static void Register()
     {
-        PlayerLoop.RegisterScene("TitleScene", () => { Common(); Title(); });
+        PlayerLoop.RegisterScene("TitleScene", () => { Common(); Title(); TitleSettings(); });
         PlayerLoop.RegisterScene("StoreScene", () => { Common(); Lobby(); LobbyCoupon(); LobbyQuest(); LobbyWorldMap(); LobbyMiniGame(); LobbySettings(); LobbyCloud(); });
         PlayerLoop.RegisterScene("Tier Stage", () => { Common(); TierStage(); });
         PlayerLoop.RegisterScene("Quest Stage", () => { Common(); QuestStage(); });
@@ -17,6 +17,7 @@ public static partial class Scenes
     }
 
     static partial void Title();
+    static partial void TitleSettings();
     static partial void Lobby();
     static partial void LobbyCoupon();
     static partial void LobbyQuest();

@@ -137,8 +137,9 @@ public class ChampionCard : Product, ISave
             tier.v = Tier.Bronze;
             player.SpendGem((int)GetPrice());
         };
-        tier = new Updatable<Tier>(Tier.UnRanked);
-        tier.OnUpdate += (_)=>{ForceUpdate();};
+        // An owned champion starts at Bronze, as a bought one does: tier rows (ad gold, upgrade unlocks) start there.
+        tier = new Updatable<Tier>(isPurchased ? Tier.Bronze : Tier.UnRanked);
+        tier.OnUpdate += (t)=>{OnUpdateTier?.Invoke(t); ForceUpdate();};
         bestTime = new Dictionary<Tier, TimeSpan>();
     }
 
@@ -235,9 +236,7 @@ public class ChampionCard : Product, ISave
                 PlayerPrefs.SetInt("GO ANDROID STORE", PlayerPrefs.GetInt("GO ANDROID STORE", 1));
             }
             this.tier.v = tier;
-            // The static event is raised without a null check, so a subscriber must exist when a
-            // new tier is reached.
-            Event_NewTier(this, tier);
+            Event_NewTier?.Invoke(this, tier);
         }
         // High score keeps the larger of the old and new score regardless of tier.
         highScore = Mathf.Max(score, highScore);

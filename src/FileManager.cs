@@ -51,11 +51,14 @@ public class FileManager : AdvSingletonComponent<FileManager>
         }
         catch (System.Exception ex)
         {
-            // Writes the previous record back before rethrowing, so a failed save does not leave
-            // the new record half-written. This needs a backup to have been read above.
-            if (ExistData())
+            // Writes the previous record back (once, no retry) before rethrowing, so a failed save
+            // does not leave the new record half-written.
+            if (backup != null)
             {
-                SavePlayerData(backup);
+                JSONObject old = new JSONObject();
+                old["data"] = backup;
+                old["version"] = new JSONObject(instance.version);
+                SaveData(PLAYER_PATH, old);
             }
             throw ex;
         }

@@ -29,9 +29,7 @@ public class GPGSUI : MonoBehaviour
     {
         UpdateUI();
 
-        Action<Action> SignIn = OnSuccess =>
-        {
-        };
+        Action<Action> SignIn = this.SignIn;
 
         signButton.onClick.AddListener(() =>
         {
@@ -53,9 +51,7 @@ public class GPGSUI : MonoBehaviour
 
         saveButton.onClick.AddListener(() =>
         {
-            // When signed out, this sign-in continues to the achievements screen rather than
-            // saving.
-            if (!signed) SignIn.Invoke(PlayGamesPlatform.Instance.ShowAchievementsUI);
+            if (!signed) SignIn.Invoke(Save);
             else
             {
                 var loading = Loading.Wait("파일 저장중... ");
@@ -146,7 +142,7 @@ public class GPGSUI : MonoBehaviour
     {
         if (!signed)
         {
-            SignIn(PlayGamesPlatform.Instance.ShowAchievementsUI);
+            SignIn(Save);
         }
         else
         {

@@ -251,7 +251,7 @@ public class Monster : Character
 
     IEnumerator CoinGenerating(int bombCount)
     {
-        for (int i = 1; i <= 10; i++)
+        for (int i = 1; i <= bombCount; i++)
         {
             var randV = new Vector2(
                 UnityEngine.Random.Range(0f, 2f),

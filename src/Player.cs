@@ -371,8 +371,7 @@ public class Player : AdvSingletonComponent<Player>, ISave {
 			canAdGoldTime = DateTime.FromBinary( json["can ad gold time"].lng );
 			canAdGemTime = DateTime.FromBinary( json["can ad gem time"].lng );
 
-			// timePlayed is a struct field; the result depends on how FromSaveData treats this
-			// value.
+			// FromSaveData takes the TimeSpan by ref, so the field takes the loaded value.
 			if( json.HasField( "time played" ) )
 			{
 				timePlayed.FromSaveData( json["time played"] );

@@ -97,17 +97,19 @@ public class Player_MiniGame : ISave {
     }
 
     public void SpendTicket() {
+        // Brings the count up to date first; spent from full, the recharge period starts now.
+        UpdateTicketCount();
         ticket--;
         Player.Save();
     }
 
-    public void OnEndMiniGame(string gameId, int score, int gold, int gem) {
+    public void OnEndMiniGame(string gameId, string championId, int score, int gold, int gem) {
 
         var info = GetMiniGameInfo(gameId);
         info.NewScore(score);
 
         Player.instance.AcquireGem(gem);
-        Player.instance.AcquireGold(gameId, gold);
+        Player.instance.AcquireGold(championId, gold);
 
         Player.Save();
     }

@@ -172,6 +172,7 @@ public abstract class Quest : ISave
             return;
 
         progress++;
+        OnUpdateProgress?.Invoke();
     }
 
     protected virtual void Clear_()

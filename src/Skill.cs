@@ -60,7 +60,7 @@ public abstract class Skill : SerializedMonoBehaviour
     public event Action OnCharge;
 
     public Character owner { get; set; }
-    public ProgressFloat guage { get; private set; }
+    public ProgressFloat guage { get; private set; } = new ProgressFloat(0);
     public float maxGuage { get; private set; }
 
     /// <summary>

@@ -243,7 +243,7 @@ public class SkinPanel : MonoBehaviour
             selectedSkin = skins[index].skin;
             selectedSkinImage.sprite = SpriteStorage.GetChampionFullSprite(champion.id, skins[index].skin.id);
             PlayerPrefs.SetInt("skin_" + champion.id, index);
-            PlayerPrefs.SetString($"stage_skin_{selectedSkin.id}", "normal");
+            PlayerPrefs.SetString($"stage_skin_{champion.id}", selectedSkin.id);
         }
 
         // The previous index's nav button is re-enabled before this.index is overwritten, so only

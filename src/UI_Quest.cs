@@ -14,7 +14,7 @@ public class UI_Quest : MonoBehaviour
     private Text conditionText;
     [Header("Text")]
     [SerializeField]
-    private string conditionForm = "{0} <color=white>({1}/{2})</color>";
+    private string conditionForm = "[{0}] {1} <color=white>({2}/{3})</color>";
 
     [SerializeField]
     private CreditText rewardText;

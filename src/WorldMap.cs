@@ -252,7 +252,7 @@ public class WorldMap : StaticComponent<WorldMap> {
     QuestStageData questData = WorldMapTable.GetQuestStageData(questId);
     string championId = questData.championId;
 
-    FloatStage(championId, questData.stageId);
+    FloatStage(championId, PlayerPrefs.GetString(string.Format("stage_skin_{0}", championId), "normal"));
 
     // Selects regardless of state; the 0.2 s guard in SelectStage can still drop this.
     SelectStage(questStages[questData.stageId]);

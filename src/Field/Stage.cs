@@ -119,10 +119,10 @@ namespace Field
             pc.AddCameraTarget(champion.transform, inf.x, inf.y, 0, GetCameraOffset());
             if (ProCamera2DShake.Exists)
             {
-                // Camera shake is on only when the stored preference is exactly 1; a missing key
-                // reads as 0 and disables it.
+                // Camera shake is on when the stored preference is 1; a missing key reads as on,
+                // as in the settings and pause panels.
                 ProCamera2DShake.Instance.enabled
-                    = PlayerPrefs.GetInt("CAMERA_SHAKE") == 1
+                    = PlayerPrefs.GetInt("CAMERA_SHAKE", 1) == 1
                     ? true
                     : false;
             }

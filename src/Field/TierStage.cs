@@ -322,6 +322,7 @@ namespace Field
 		{
 			Debug.Log("On Start TierStage");
 			base.InitEach();
+			stage.score.OnAdd += score.Add;
 			stageUI.EnableDistance();
 
 			// フェードイン

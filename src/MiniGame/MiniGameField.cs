@@ -53,7 +53,7 @@ namespace MiniGame {
         /// </summary>
         public void Exit() {
             player.UpdateTicketCount();
-            player.OnEndMiniGame(gameId, score, gold, gem);
+            player.OnEndMiniGame(gameId, ilId, score, gold, gem);
 
 
             DarkChange.LoadScene("StoreScene");
@@ -62,7 +62,7 @@ namespace MiniGame {
         public virtual void Finish() {
             player.UpdateTicketCount();
 
-            player.OnEndMiniGame(gameId, score, gold, gem);
+            player.OnEndMiniGame(gameId, ilId, score, gold, gem);
 
             gameOverPanel.Float(ilId, gold, gem, score, player.GetHighScore(gameId), player.maxTicket, player.ticket);
         }

@@ -1,0 +1,11 @@
+// The "Tier Stage" scene: the stage manager (opened directly it plays its debug option on the map skin below).
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static partial void TierStage()
+    {
+        SetSerialized(Root("TierStageManager", typeof(Field.TierStageManager)).GetComponent<Field.TierStageManager>(),
+            "debugMapSkin", Resources.Load<Field.Skin>("Field/Skin/map_rift"));
+    }
+}

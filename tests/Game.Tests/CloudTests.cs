@@ -1,0 +1,61 @@
+using System.Linq;
+using GooglePlayGames;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+public class CloudTests : GameTest
+{
+    static string Text(string name) => Program.Find(name).GetComponent<Text>().text;
+
+    static void Lobby(bool signedIn)
+    {
+        Social.localUser.GetType().GetProperty("authenticated").SetValue(Social.localUser, signedIn);
+        SceneManager.LoadScene("StoreScene");
+        Run("wait 1");
+    }
+
+    [Fact]
+    public void CloudSaveAndLoadBack()
+    {
+        Lobby(false);
+        Run("call CouponSubmitUI.Submit GEM30");
+        Run("tap CloudSaveButton"); // signed out: signs in, then saves
+        Assert.Equal("저장 성공!", Text("MessageText"));
+        Run("tap MessageOK");
+
+        Run("call UI_Player.AdGem");
+        Run("call AdDialog.Accept");
+        Assert.NotEqual("30", Text("gemText"));
+
+        Run("tap CloudLoadButton");
+        Assert.Contains("저장된 레벨", Text("DialogText"));
+        Run("tap DialogOK");
+        Run("wait 3");
+        Assert.Equal("TitleScene", SceneManager.GetActiveScene().name);
+
+        PlayerLoop.Reset(); // the loaded player was written to the local save too
+        Lobby(true);
+        Assert.Equal("30", Text("gemText"));
+    }
+
+    [Fact]
+    public void RankingShowsReportedTimes()
+    {
+        Lobby(true);
+        PlayGamesPlatform.Instance.ReportScore(125, GPGSResources.GetTierLeaderBoardId("jx", Tier.Bronze), null);
+        Run("tap RankingButton");
+        Run("wait 2");
+        var row = Program.Find("ScoreRow(Clone)");
+        Assert.Equal(new[] { "1", "Player", "02:05" }, new[] { "txt_rank", "txt_name", "txt_score" }.Select(t => row.transform.Find(t).GetComponent<Text>().text));
+
+        Run("tap Tier_Silver");
+        Assert.False(row.activeSelf);
+        Assert.Equal("0", Text("txt_rank"));
+        SceneManager.LoadScene("StoreScene");
+        PlayerLoop.Frame();
+        Assert.Equal((int)Tier.Silver, PlayerPrefs.GetInt("CRU.Tier"));
+    }
+}
