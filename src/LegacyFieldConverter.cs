@@ -6,6 +6,7 @@ using UnityEngine.Serialization;
 using Sirenix.OdinInspector;
 using System.Text.RegularExpressions;
 using System;
+using Field;
 
 /// <summary>
 /// Editor tool that turns legacy PlatformSet prefabs into cell groups, replacing sprites and
@@ -111,7 +112,7 @@ public class LegacyFieldConverter : SerializedMonoBehaviour
                     mark.transform.SetParent(parent);
                     mark.transform.position = sr.transform.position;
 
-                    FieldObjectMark.Type type = isFar ? FieldObjectMark.Type.Far : FieldObjectMark.Type.Cell;
+                    FieldObjectMark.Type type = isFar ? FieldObjectMark.Type.Cell_Back : FieldObjectMark.Type.Cell_Front;
                     mark.Mark(type, value);
                     // The sprite object is only destroyed after the marker has taken its parent
                     // and position.

@@ -11,10 +11,11 @@ public static partial class Scenes
         var root = Root("LobbyMiniGamePanel", typeof(LobbyMiniGamePanel));
         var p = root.GetComponent<LobbyMiniGamePanel>();
         SetSerialized(p, "exampleImagePath", "Sprites/MiniGame");
-        var panel = Hidden(Part<FloatingUI>(root, p, "panel").gameObject);
+        var panel = Hidden(Child(root, "miniGamePanel", typeof(FloatingUI)));
+        SetSerialized(p, "panel", panel);
         Part<Text>(panel, p, "gameNameText");
         Part<Text>(panel, p, "gameContentText");
-        var score = Child(panel, "scoreText", typeof(Text), typeof(TransText));
+        var score = Child(panel, "highScoreText", typeof(Text), typeof(TransText));
         SetSerialized(score.GetComponent<TransText>(), "id", "minigame_high_score");
         SetSerialized(p, "scoreText", score.GetComponent<TransText>());
         SetSerialized(p, "lockPanel", Hidden(Child(panel, "lockPanel")));

@@ -50,10 +50,11 @@ public static partial class Scenes
         SetSerialized(cafe.GetComponent<CafeIcon>(), "icons", icons);
         SetSerialized(cafe.GetComponent<CafeIcon>(), "tutorialPanel", cafeTutorial);
 
-        // StoreTutorial shows the lobby's quest tutorial while "QUEST" is playing; the purchase tutorial's button buys Jinx.
+        // StoreTutorial shows the lobby's quest tutorial while "QUEST" is playing; the purchase tutorial (hidden until the first
+        // speech ends) has the button that buys Jinx.
         var tutorial = Root("StoreTutorial", typeof(StoreTutorial)).GetComponent<StoreTutorial>();
         var ui = Object.FindObjectOfType<UI_Player>(true);
-        var purchaseTutorial = FieldOf<GameObject>(ui, "purchaseTutorial");
+        var purchaseTutorial = Hidden(FieldOf<GameObject>(ui, "purchaseTutorial"));
         SetSerialized(tutorial, "tutorialPanel", Child(tutorial.gameObject, "tutorialPanel"));
         SetSerialized(tutorial, "questObject", FieldOf<GameObject>(ui, "questTutorial"));
         SetSerialized(tutorial, "cpTutorial", purchaseTutorial);

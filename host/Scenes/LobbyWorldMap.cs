@@ -23,7 +23,7 @@ public static partial class Scenes
         SetSerialized(map, "tierStages", Enumerable.Range((int)Tier.Bronze, 7).Select(t => (Tier)t)
             .ToDictionary(t => t, t => StageCard(content, "Stage_" + t)));
         SetSerialized(map, "questStages", WorldMapTable.GetQuestStageDatas()
-            .ToDictionary(d => d.stageId, d => StageCard(content, "Stage_" + d.stageId)));
+            .ToDictionary(d => d.stageId, d => QuestStageCard(content, d.stageId)));
         SetSerialized(map, "mapSprites", WorldMapTable.GetMapIds().ToDictionary(id => id, id => Resources.Load<Sprite>("Sprites/Map/" + id)));
     }
 
@@ -36,11 +36,19 @@ public static partial class Scenes
         foreach (var id in new[] { "txt_tier", "txt_map", "txt_start" }) elements[id] = QuestPart<Text>(card, name + "_" + id);
         elements["txt_map"].gameObject.AddComponent<TransText>();
         ((Text)elements["txt_start"]).text = "START";
+        Hidden(elements["txt_start"].gameObject);
         foreach (var id in new[] { "img_tier", "img_map", "img_boss", "pn_lock" }) elements[id] = QuestPart<Image>(card, name + "_" + id);
         elements["btn_quest"] = QuestPart<Button>(card, name + "_btn_quest");
         var ui = card.GetComponent<UIElements>();
         SetSerialized(ui, "m_eventTrigger", trigger);
         SetSerialized(ui, "elements", elements);
         return ui;
+    }
+
+    static UIElements QuestStageCard(GameObject content, string stageId)
+    {
+        var card = StageCard(content, "Stage_" + stageId);
+        card.Get<Text>("txt_tier").text = "QUEST";
+        return card;
     }
 }

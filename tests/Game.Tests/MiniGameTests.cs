@@ -43,7 +43,7 @@ public class MiniGameTests : GameTest
         Assert.Equal("StoreScene", SceneManager.GetActiveScene().name);
         Assert.Equal((gold, gem), ((int)Player.instance.GetChampion("jx").gold, (int)Player.instance.gem));
         Run("call UI_Player.FloatMiniGamePanel");
-        Assert.Equal("High score " + (int)field.score, Text("LobbyMiniGamePanel/panel/scoreText"));
+        Assert.Equal("High score " + (int)field.score, Text("LobbyMiniGamePanel/miniGamePanel/highScoreText"));
     }
 
     [Fact]
