@@ -13,6 +13,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         PlayerLoop.Reset();
+        UnityEngine.Random.InitState(1);
         Directory.CreateDirectory(dataFolder);
         PlayerLoop.UseDataFolder(dataFolder);
         Scenes.Register();
