@@ -218,9 +218,12 @@ public class ChampionCard : Product, ISave
             Debug.LogError("챌린저 클리어");
             return;
         }
-        // Clearing a stage unlocks the next tier, never lowering one already reached.
+        // Clearing a stage unlocks the next tier, never lowering one already reached; the new tier is announced.
         if(this.tier < tier+1)
+        {
             this.tier.v = tier+1;
+            Event_NewTier?.Invoke(this, tier+1);
+        }
         return;
     }
     

@@ -23,6 +23,17 @@ public class Red : JungleMonster
         return ActiveSkill(meteor);
     }
 
+    protected override void AI()
+    {
+        if (Meteor())
+            return;
+
+        if (InRangeTarget(attackRange) && Attack())
+            return;
+
+        MoveTo(target);
+    }
+
     protected override void OnDrawGizmosSelected()
     {
         base.OnDrawGizmosSelected();

@@ -41,13 +41,14 @@ namespace Field
         }
 
         /// <summary>
-        /// After a clear, waits three seconds of scaled time before returning to the store scene,
-        /// so a paused time scale delays the exit.
+        /// After a clear, waits three seconds of scaled time before leaving for the store scene as
+        /// the tier stage's exit does (the run's gold, gem and time reported), so a paused time
+        /// scale delays the exit.
         /// </summary>
         IEnumerator Clearing()
         {
             yield return new WaitForSeconds(3f);
-            DarkChange.LoadScene("StoreScene");
+            Exit();
         }
     }
 }

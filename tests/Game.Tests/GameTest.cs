@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -12,11 +16,29 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        PlayerLoop.Frame();   // the engine's once-a-process [RuntimeInitializeOnLoadMethod] run is behind us
         PlayerLoop.Reset();
-        UnityEngine.Random.InitState(1);
         Directory.CreateDirectory(dataFolder);
         PlayerLoop.UseDataFolder(dataFolder);
+        NewProcessStatics();
+        UnityEngine.Random.InitState(1);
         Scenes.Register();
+    }
+
+    static Dictionary<FieldInfo, object> firstStatics;
+
+    /// <summary>As in a new process, the game's statics start from the values they had before the first test ran
+    /// (static events hold only the [RuntimeInitializeOnLoadMethod] handlers).</summary>
+    static void NewProcessStatics()
+    {
+        if (firstStatics == null)
+        {
+            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            var types = typeof(Player).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToArray();
+            foreach (var type in types) RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            firstStatics = types.SelectMany(t => t.GetFields(statics)).Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+        }
+        foreach (var pair in firstStatics) pair.Key.SetValue(null, pair.Value);
     }
 
     protected static string Run(string command) => Program.Command(command);

@@ -8,9 +8,6 @@ using Xunit;
 
 public class MiniGameTests : GameTest
 {
-    // Player_MiniGame.instance caches the first Player's record for the process; each test has a Player of its own.
-    public MiniGameTests() => typeof(Player_MiniGame).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-
     static Player_MiniGame Mini => Player_MiniGame.instance;
     static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
     static void TicketClock(double minutesAgo) => typeof(Player_MiniGame).GetProperty("whenGetTicket").SetValue(Mini, DateTime.Now.AddMinutes(-minutesAgo));
