@@ -42,10 +42,9 @@ public class AnalyticsLogger : SingletonComponent<AnalyticsLogger>
 			});
 		};
 		AndroidMarketEvent.Event_Market += delegate(string sender, bool flag) {
-			// The event name is built from the sender. The flag recorded is always true, whatever
-			// value is passed in.
+			// The event name is built from the sender; the flag tells accept from reject.
 			Analytics.CustomEvent (string.Format ("market_{0}", sender), new Dictionary<string, object> {
-				{ "flag", true }
+				{ "flag", flag }
 				});
 		};
 	}
