@@ -13,7 +13,6 @@ namespace GooglePlayGames
     {
         static PlayGamesPlatform instance;
         public static PlayGamesPlatform Instance => instance ?? (instance = new PlayGamesPlatform(PlayGamesClientConfiguration.DefaultConfiguration));
-        public static bool DebugLogEnabled { get; set; }
 
         readonly ISocialPlatform local;
         readonly ISavedGameClient savedGame = new LocalSavedGameClient();
@@ -23,22 +22,9 @@ namespace GooglePlayGames
             local = Social.Active is PlayGamesPlatform p ? p.local : Social.Active;
         }
 
-        public static void InitializeInstance(PlayGamesClientConfiguration configuration)
-        {
-            if (instance == null) instance = new PlayGamesPlatform(configuration);
-        }
-
-        public static PlayGamesPlatform Activate()
-        {
-            Social.Active = Instance;
-            return Instance;
-        }
-
         public ILocalUser localUser => local.localUser;
         public ISavedGameClient SavedGame => savedGame;
         public bool IsAuthenticated() => localUser.authenticated;
-
-        public void Authenticate(Action<bool> callback, bool silent = false) => local.Authenticate(localUser, callback);
         public void Authenticate(ILocalUser user, Action<bool> callback) => local.Authenticate(user, callback);
 
         public void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) => local.LoadUsers(userIDs, callback);
@@ -105,7 +91,6 @@ namespace GooglePlayGames.BasicApi
     {
         internal LeaderboardScoreData(string leaderboardId) { Id = leaderboardId; }
         public string Id { get; }
-        public bool Valid => true;
         public ulong ApproximateCount { get; internal set; }
         public IScore PlayerScore { get; internal set; }
         public IScore[] Scores { get; internal set; }
@@ -119,7 +104,6 @@ namespace GooglePlayGames.BasicApi
         public class Builder
         {
             bool savedGames;
-            public Builder EnableSavedGames() { savedGames = true; return this; }
             public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration { EnableSavedGames = savedGames };
         }
     }

@@ -9,7 +9,6 @@ using UnityEngine;
 namespace GooglePlayGames.BasicApi.SavedGame
 {
     public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
-    public enum SelectUIStatus { SavedGameSelected = 1, UserClosedUI = 2, InternalError = -1, TimeoutError = -2, AuthenticationError = -3, BadInputError = -4 }
     public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged, UseManual, UseLastKnownGood, UseMostRecentlySaved }
 
     public interface ISavedGameMetadata
@@ -26,7 +25,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         public bool IsDescriptionUpdated => UpdatedDescription != null;
         public string UpdatedDescription { get; private set; }
-        public bool IsPlayedTimeUpdated => UpdatedPlayedTime.HasValue;
         public TimeSpan? UpdatedPlayedTime { get; private set; }
 
         public struct Builder

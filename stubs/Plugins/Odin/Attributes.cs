@@ -34,7 +34,6 @@ namespace Sirenix.OdinInspector
     public sealed class HideIfAttribute : OdinAttribute
     {
         public HideIfAttribute(string condition, bool animate = true) { }
-        public HideIfAttribute(string condition, object optionalValue, bool animate = true) { }
     }
     public sealed class LabelWidthAttribute : OdinAttribute { public LabelWidthAttribute(float width) { } }
     public sealed class SuffixLabelAttribute : OdinAttribute { public SuffixLabelAttribute(string label, bool overlay = false) { } }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, SystemInfo, Screen and Debug (log to standard output).
+// Stand-in for the Unity engine: Application, SystemInfo and Debug (log to standard output).
 using System;
 using System.IO;
 using System.Linq;
@@ -14,7 +14,6 @@ namespace UnityEngine
         Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
     }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-    public enum RuntimePlatform { WindowsPlayer = 2, LinuxPlayer = 13, Android = 11, IPhonePlayer = 8 }
 
     public static class Application
     {
@@ -35,11 +34,9 @@ namespace UnityEngine
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static bool isPlaying => true;
         public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string version => "1.0";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
-        public static int targetFrameRate { get; set; } = -1;
         public static void OpenURL(string url) => Debug.Log("[Application.OpenURL] " + url);
         public static void Quit()
         {
@@ -53,13 +50,6 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier => "standin-device-0001";
     }
 
-    public static class Screen
-    {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
-        public static float dpi => 96f;
-    }
-
     public static class Debug
     {
         public static bool isDebugBuild => false;
@@ -70,25 +60,18 @@ namespace UnityEngine
             Console.Out.Flush();
         }
         public static void Log(object message) => Write("", message, null);
-        public static void Log(object message, Object context) => Write("", message, context);
         public static void LogWarning(object message) => Write("Warning: ", message, null);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message, context);
         public static void LogError(object message) => Write("Error: ", message, null);
-        public static void LogError(object message, Object context) => Write("Error: ", message, context);
         public static void LogException(Exception exception) => LogException(exception, null);
         public static void LogException(Exception exception, Object context) =>
             Write("Exception: ", exception == null ? "null" : exception.GetType().FullName + ": " + exception.Message + Trace(exception), context);
         static string Trace(Exception e) => e.StackTrace == null ? "" : Environment.NewLine + string.Join(Environment.NewLine,
             e.StackTrace.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => !l.Contains(" System.Reflection.") && !l.Contains("InvokeStub_")));
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", "", null); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: ", message, null); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
     }
 }

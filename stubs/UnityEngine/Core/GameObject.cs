@@ -90,11 +90,8 @@ namespace UnityEngine
             foreach (var c in components) if (Alive(c) && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type) => components.FirstOrDefault(c => Alive(c) && c.GetType().Name == type);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null && !(component is Object o && o == null); }
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => Alive(c) && type.IsInstanceOfType(c)).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
         internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
         {
@@ -105,7 +102,6 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return null;
@@ -119,8 +115,6 @@ namespace UnityEngine
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(false)); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             var list = new List<Component>();
@@ -138,13 +132,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return null;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = transformRef; t != null; t = t.parentRef)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
         }
 
         // ---- find
@@ -171,8 +158,5 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.SceneObjects().FirstOrDefault(g => g.tagName == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects().Where(g => g.tagName == tag && g.activeInHierarchy).ToArray();
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
             for (int i = 0; i < names.Length; i++) if (names[i] != null && names[i] == layerName) return i;
             return -1;
         }
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;

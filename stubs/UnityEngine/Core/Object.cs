@@ -35,12 +35,10 @@ namespace UnityEngine
         // ---- Instantiate
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
         public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
@@ -55,7 +53,6 @@ namespace UnityEngine
             Engine.toDestroy.Add(obj);
         }
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -67,11 +64,7 @@ namespace UnityEngine
         // ---- Find
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
         public static Object FindObjectOfType(Type type, bool includeInactive) => Engine.FindAll(type, includeInactive, false).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T), false, false).Cast<T>().ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Engine.FindAll(typeof(T), includeInactive, false).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => Engine.FindAll(type, false, false).ToArray();
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => Engine.FindAll(type, includeInactive, false).ToArray();
     }
 }

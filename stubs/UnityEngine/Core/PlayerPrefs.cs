@@ -61,11 +61,9 @@ namespace UnityEngine
         public static int GetInt(string key) => Get(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
         public static float GetFloat(string key) => Get(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static bool HasKey(string key) { Ensure(); return values.ContainsKey(key); }
         public static void DeleteKey(string key) { Ensure(); if (values.Remove(key)) Save(); }
-        public static void DeleteAll() { Ensure(); values.Clear(); Save(); }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { content = text ?? ""; }
         public string text => content;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(content);
         public override string ToString() => content;
     }
 
@@ -31,13 +30,10 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance) => AssetFiles.Load(cache, Root, path, systemTypeInstance);
 
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static Object[] LoadAll(string path, Type systemTypeInstance) => AssetFiles.LoadAll(cache, Root, path, systemTypeInstance);
 
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.FindAll(typeof(T), true, true).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfTypeAll(Type type) => Engine.FindAll(type, true, true).ToArray();
     }
 
     public class AssetBundle : Object
@@ -61,26 +57,13 @@ namespace UnityEngine
             loaded.Add(bundle);
             return bundle;
         }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
-        {
-            var req = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
-            req.Complete();
-            return req;
-        }
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loaded.ToArray();
 
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public Object LoadAsset(string name, Type type)
         {
             var rel = AssetFiles.Find(folder, name) ?? AssetFiles.FindByFileName(folder, name) ?? name;
             return AssetFiles.Load(cache, folder, rel, type);
         }
-        public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).Cast<T>().ToArray();
-        public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
-        public Object[] LoadAllAssets(Type type) => AssetFiles.LoadAll(cache, folder, "", type);
-        public string[] GetAllAssetNames() =>
-            Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Select(f => Path.ChangeExtension(Path.GetRelativePath(folder, f), null).Replace('\\', '/').ToLowerInvariant()).ToArray();
         public void Unload(bool unloadAllLoadedObjects)
         {
             loaded.Remove(this);
@@ -89,11 +72,6 @@ namespace UnityEngine
             destroyed = true;
         }
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToArray()) b.Unload(unloadAllObjects); }
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; internal set; }
     }
 }
 

@@ -13,18 +13,8 @@ namespace UnityEngine.SceneManagement
         readonly int handleValue;
         readonly string sceneName;
         internal Scene(int handle, string name) { handleValue = handle; sceneName = name; }
-        public int handle => handleValue;
         public string name => sceneName;
-        public bool isLoaded => handleValue != 0;
-        public int buildIndex => -1;
         public bool IsValid() => handleValue != 0;
-        public GameObject[] GetRootGameObjects()
-        {
-            var h = handleValue;
-            return Engine.SceneObjects().Where(g => g.transformRef.parentRef == null && g.sceneHandle == h).ToArray();
-        }
-        public static bool operator ==(Scene a, Scene b) => a.handleValue == b.handleValue;
-        public static bool operator !=(Scene a, Scene b) => a.handleValue != b.handleValue;
         public override bool Equals(object o) => o is Scene s && s.handleValue == handleValue;
         public override int GetHashCode() => handleValue;
     }

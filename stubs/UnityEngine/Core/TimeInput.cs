@@ -13,7 +13,6 @@ namespace UnityEngine
 
         public static float time => (float)(inFixedStep ? fixedTimeValue : frameTime);
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
-        public static float fixedTime => (float)fixedTimeValue;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float unscaledTime => (float)unscaledTimeValue;
         public static float unscaledDeltaTime { get; internal set; }
@@ -42,10 +41,7 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key) || down.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition => mouse;
 
         public static float GetAxis(string axisName) => GetAxisRaw(axisName);

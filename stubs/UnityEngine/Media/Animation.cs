@@ -13,12 +13,9 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
-        [SerializeField] RuntimeAnimatorController m_Controller;
         [SerializeField] float m_Speed = 1f;
         [System.NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         [System.NonSerialized] string state = "";
-
-        public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; } }
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
 
         public void SetTrigger(string name) { parameters[name] = true; }

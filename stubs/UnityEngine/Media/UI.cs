@@ -119,8 +119,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
         public SliderEvent onValueChanged { get { return m_OnValueChanged ?? (m_OnValueChanged = new SliderEvent()); } set { m_OnValueChanged = value; } }
-
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
         public virtual float value { get { return m_Value; } set { Set(value); } }
 

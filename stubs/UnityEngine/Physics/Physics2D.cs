@@ -21,12 +21,6 @@ namespace UnityEngine
             PlayerLoop.physicsStep = Step;
         }
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-            if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
-        }
-
         // ---- queries (triggers are hit; a query starting inside a collider hits it at distance 0)
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
             Cast(origin, 0f, direction, distance, layerMask).FirstOrDefault();
