@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 
@@ -46,9 +47,19 @@ public static class Program
             case "key": InputFeed.Press(Key(rest)); PlayerLoop.Frame(); return "ok";
             case "up": InputFeed.Release(Key(rest)); PlayerLoop.Frame(); return "ok";
             case "tap":
-                var button = Find(rest).GetComponent<Button>();
-                if (button == null) return "no button on " + rest;
-                button.Press();
+                var go = Find(rest);
+                var button = go.GetComponent<Button>();
+                var trigger = go.GetComponent<EventTrigger>();
+                if (button != null) button.Press();
+                else if (trigger != null && go.activeInHierarchy)
+                {
+                    // A touch on an element wired through an EventTrigger: down, up, click.
+                    var touch = new PointerEventData(null);
+                    trigger.OnPointerDown(touch);
+                    trigger.OnPointerUp(touch);
+                    trigger.OnPointerClick(touch);
+                }
+                else return "no button on " + rest;
                 PlayerLoop.Frame();
                 return "ok";
             case "call": return Call(rest);
