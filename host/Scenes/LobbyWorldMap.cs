@@ -1,6 +1,6 @@
 // The lobby's world map root ("StoreScene"): WorldMap with its panel of stage cards, Stage_<tier> and Stage_<quest stage id>
 // (with Stage_<x>_pn_lock when locked, Stage_<x>_txt_start when selected, Stage_<x>_btn_quest for its quest); tapping a card
-// is the pointer-down its EventTrigger gets.
+// is a touch on its EventTrigger.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -29,9 +29,7 @@ public static partial class Scenes
 
     static UIElements StageCard(GameObject content, string name)
     {
-        var card = Child(content, name, typeof(RectTransform), typeof(UIElements), typeof(EventTrigger), typeof(Button));
-        var trigger = card.GetComponent<EventTrigger>();
-        card.GetComponent<Button>().onClick.AddListener(() => trigger.OnPointerDown(new PointerEventData(null)));
+        var card = Child(content, name, typeof(RectTransform), typeof(UIElements), typeof(EventTrigger));
         var elements = new Dictionary<string, UIBehaviour>();
         foreach (var id in new[] { "txt_tier", "txt_map", "txt_start" }) elements[id] = QuestPart<Text>(card, name + "_" + id);
         elements["txt_map"].gameObject.AddComponent<TransText>();
@@ -40,7 +38,7 @@ public static partial class Scenes
         foreach (var id in new[] { "img_tier", "img_map", "img_boss", "pn_lock" }) elements[id] = QuestPart<Image>(card, name + "_" + id);
         elements["btn_quest"] = QuestPart<Button>(card, name + "_btn_quest");
         var ui = card.GetComponent<UIElements>();
-        SetSerialized(ui, "m_eventTrigger", trigger);
+        SetSerialized(ui, "m_eventTrigger", card.GetComponent<EventTrigger>());
         SetSerialized(ui, "elements", elements);
         return ui;
     }
