@@ -49,6 +49,10 @@ public class LevelDrawer : SerializedMonoBehaviour
   [SerializeField]
   private SpriteRenderer cursor = null;
 
+  /// <summary>The key map: it follows the mode's tab, its pieces' sprites and the chosen key.</summary>
+  [SerializeField]
+  private FieldGeneratorUI fieldGeneratorUI = null;
+
   [SerializeField]
   private float tileWidth = 1.28f;
 
@@ -183,6 +187,15 @@ public class LevelDrawer : SerializedMonoBehaviour
     // The cursor sprite is mirrored only in Spawner mode.
     cursor.flipX = drawType == DrawType.Spawner;
     cursor.sprite = currentPrefab.GetComponent<SpriteRenderer>().sprite;
+
+    var prefabs = new[] { nearPrefabs, farPrefabs, objectPrefabs, spawnerPrefabs }[(int)drawType];
+    var sprites = new Sprite[width, height];
+    for (int x = 0; x < width; x++)
+      for (int y = 0; y < height; y++)
+        sprites[x, y] = prefabs[x, y] ? prefabs[x, y].GetComponent<SpriteRenderer>().sprite : null;
+    fieldGeneratorUI.SelectTab((int)drawType);
+    fieldGeneratorUI.SetSprites(sprites);
+    fieldGeneratorUI.Select(0, 0);
   }
 
 
@@ -374,6 +387,10 @@ public class LevelDrawer : SerializedMonoBehaviour
           // The cursor mirrors for any prefab with a MonsterSpawner, matching the flip used in
           // Spawner mode.
           cursor.flipX = currentPrefab.GetComponent<MonsterSpawner>() != null;
+          for (int x = 0; x < width; x++)
+            for (int y = 0; y < height; y++)
+              if (keys[x, y] == key)
+                fieldGeneratorUI.Select(x, y);
         }
       }
       catch (KeyNotFoundException) { }

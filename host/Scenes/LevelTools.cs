@@ -43,7 +43,7 @@ public static partial class Scenes
         SetSerialized(drawer, "objectPrefabs", Grid("Tree"));
         SetSerialized(drawer, "spawnerPrefabs", Grid("Monster Spawner(minion)", "Item Spawner"));
 
-        // The key grid UI, shown with the drawer's keys and the near pieces' sprites.
+        // The key grid UI, shown with the drawer's keys and the near pieces' sprites; the drawer keeps it in step with its mode and key.
         var uiGo = Root("FieldGeneratorUI", typeof(FieldGeneratorUI));
         var element = Child(uiGo, "Element", typeof(FieldGeneratorUIElement), typeof(Toggle));
         SetSerialized(element.GetComponent<FieldGeneratorUIElement>(), "markImage", Child(element, "Mark", typeof(Image)));
@@ -58,8 +58,18 @@ public static partial class Scenes
         var sprites = new Sprite[8, 3];
         for (int x = 0; x < 8; x++) for (int y = 0; y < 3; y++) sprites[x, y] = near[x, y] ? near[x, y].GetComponent<SpriteRenderer>().sprite : null;
         ui.SetSprites(sprites);
+        SetSerialized(drawer, "fieldGeneratorUI", ui);
+        OneOn(ui.GetComponentsInChildren<Toggle>(true));
 
         Root("Inspector", typeof(Inspector));
+    }
+
+    /// <summary>As the scene's ToggleGroups: a tab or key cell turned on turns the others of its group off.</summary>
+    static void OneOn(Toggle[] toggles)
+    {
+        foreach (var group in toggles.GroupBy(t => t.transform.parent))
+            foreach (var t in group)
+                t.onValueChanged.AddListener(on => { if (on) foreach (var other in group.Where(o => o != t)) other.isOn = false; });
     }
 }
 

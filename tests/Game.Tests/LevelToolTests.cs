@@ -2,6 +2,7 @@ using System.Linq;
 using Field;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelToolTests : GameTest
@@ -20,5 +21,17 @@ public class LevelToolTests : GameTest
         Assert.Equal("Cell_Front_G@0,0 Cell_Front_F@1.28,0 Cell_Front_G@2.56,0 Cell_Front_F@3.84,0 Cell_Back_G@0,1.28 Cell_Back_G@1.28,1.28 "
             + "Decorator_tree@1.28,0.6 Monster_melee@2.56,1.5 Monster_melee@1.28,1.5 FloatingObject_Coin@0.64,1.5 FloatingObject_Potion@1.92,1.5",
             string.Join(" ", marks));
+    }
+
+    /// <summary>The key map follows the drawer: a mode's key switches its tab and shows that grid's pieces; a piece's key selects its cell.</summary>
+    [Fact]
+    public void KeyMapFollowsTheDrawersModeAndKey()
+    {
+        SceneManager.LoadScene("Level Tools");
+        foreach (var c in new[] { "key Alpha4", "up Alpha4", "key W", "up W" }) Run(c);
+        Assert.Equal(new[] { false, false, false, true }, Program.Find("Tabs").GetComponentsInChildren<Toggle>().Select(t => t.isOn));
+        var cells = Program.Find("Grid").GetComponentsInChildren<FieldGeneratorUIElement>();
+        Assert.Equal(new[] { false, true, false }, cells.Take(3).Select(c => c.GetComponent<Toggle>().isOn));
+        Assert.Equal(new[] { true, true, false }, cells.Take(3).Select(c => c.transform.Find("Key").GetComponent<Text>().enabled));
     }
 }
