@@ -221,6 +221,13 @@ public class ChampionCard : Product, ISave
         // Clearing a stage unlocks the next tier, never lowering one already reached; the new tier is announced.
         if(this.tier < tier+1)
         {
+            // A first clear of a tier above index 2 sets store-prompt flags; the second keeps any saved value,
+            // defaulting to 1.
+            if((int)tier > 2)
+            {
+                PlayerPrefs.SetString("STORE EVENT SENDER", "gold clear");
+                PlayerPrefs.SetInt("GO ANDROID STORE", PlayerPrefs.GetInt("GO ANDROID STORE", 1));
+            }
             this.tier.v = tier+1;
             Event_NewTier?.Invoke(this, tier+1);
         }
@@ -231,13 +238,6 @@ public class ChampionCard : Product, ISave
     {
         if(this.tier < tier)
         {
-            // Tiers above index 2 set store-prompt flags; the second keeps any saved value,
-            // defaulting to 1.
-            if((int)tier > 2)
-            {
-                PlayerPrefs.SetString("STORE EVENT SENDER", "gold clear");
-                PlayerPrefs.SetInt("GO ANDROID STORE", PlayerPrefs.GetInt("GO ANDROID STORE", 1));
-            }
             this.tier.v = tier;
             Event_NewTier?.Invoke(this, tier);
         }

@@ -402,6 +402,8 @@ namespace Field
 
 			// ベストタイム保存
 			bool isNewRecord = card.ReportBestTime(option.tier, elapsedTime);
+			// The clear time in seconds goes to the champion's tier leaderboard (refused while nobody is signed in).
+			Social.ReportScore((long)elapsedTime, GPGSResources.GetTierLeaderBoardId(option.championId, option.tier), null);
 
 			// 待つ
 			yield return new WaitForSeconds(clearWaitingTime);

@@ -1,5 +1,4 @@
 using System.Linq;
-using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
@@ -41,15 +40,23 @@ public class CloudTests : GameTest
         Assert.Equal("30", Text("gemText"));
     }
 
+    /// <summary>Signed in, a Bronze clear reports its time to the champion's tier board, and a slower clear leaves it there.</summary>
     [Fact]
-    public void RankingShowsReportedTimes()
+    public void RankingShowsTheFasterClearTime()
     {
         Lobby(true);
-        PlayGamesPlatform.Instance.ReportScore(125, GPGSResources.GetTierLeaderBoardId("jx", Tier.Bronze), null);
+        TierStageEndTests.StartBronze();
+        Run("wait 2");
+        int fast = TierStageEndTests.ClearStage();
+        TierStageEndTests.StartBronze();
+        Run("wait 4");
+        Assert.True(TierStageEndTests.ClearStage() > fast);
+        Lobby(true);
         Run("tap RankingButton");
+        Run("tap Champion_il");
         Run("wait 2");
         var row = Program.Find("ScoreRow(Clone)");
-        Assert.Equal(new[] { "1", "Player", "02:05" }, new[] { "txt_rank", "txt_name", "txt_score" }.Select(t => row.transform.Find(t).GetComponent<Text>().text));
+        Assert.Equal(new[] { "1", "Player", "00:0" + fast }, new[] { "txt_rank", "txt_name", "txt_score" }.Select(t => row.transform.Find(t).GetComponent<Text>().text));
 
         Run("tap Tier_Silver");
         Assert.False(row.activeSelf);

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Field;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -42,10 +43,40 @@ public class TierStageEndTests : GameTest
     }
 
     /// <summary>Starts Irelia's Bronze stage as the world map does (a stage left open by an earlier test would keep its tier).</summary>
-    static void StartBronze()
+    internal static void StartBronze(Tier tier = Tier.Bronze)
     {
-        TierStageManager.StartTierStage(new Stage.GenerateOption { tier = Tier.Bronze, championId = "il", championSkin = "normal" });
+        TierStageManager.StartTierStage(new Stage.GenerateOption { tier = tier, championId = "il", championSkin = "normal" });
         Run("wait 1");
+    }
+
+    /// <summary>Ends the running stage with a clear, as its boss's death does; returns the clear's time in whole seconds.</summary>
+    internal static int ClearStage()
+    {
+        typeof(Stage).GetMethod("Clear", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Object.FindObjectOfType<TierStage>(), null);
+        int seconds = (int)StageManager.elapsedTime;
+        Run("wait 1");
+        return seconds;
+    }
+
+    /// <summary>A first Gold clear asks for the rate prompt, which the lobby then floats; a replay of Gold asks again for nothing.</summary>
+    [Fact]
+    public void FirstGoldClearAsksForTheRatePrompt()
+    {
+        StartBronze();
+        Player.instance.GetChampion("il").tier.v = Tier.Gold;
+        StartBronze(Tier.Gold);
+        ClearStage();
+        Assert.Equal(Tier.Platinum, Player.instance.GetChampion("il").tier.v);
+        Assert.Equal(1, PlayerPrefs.GetInt("GO ANDROID STORE", 0));
+        Assert.Equal("gold clear", PlayerPrefs.GetString("STORE EVENT SENDER"));
+
+        SceneManager.LoadScene("StoreScene");
+        Run("wait 1");
+        Assert.True(Program.Find("MarketDialog").activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("GO ANDROID STORE", 0));
+        StartBronze(Tier.Gold);
+        ClearStage();
+        Assert.Equal(0, PlayerPrefs.GetInt("GO ANDROID STORE", 0));
     }
 
     static Champion Die()

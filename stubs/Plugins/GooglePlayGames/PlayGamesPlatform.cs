@@ -37,7 +37,7 @@ namespace GooglePlayGames
         // Called by src before loading scores; leaderboards need no set-up here.
         public void CreateLeaderboard() { }
 
-        // Each player's best score within the time span, highest first; PlayerScore is the local user's (0 when none).
+        // Each player's best (lowest) time within the time span, lowest first; PlayerScore is the local user's (0 when none).
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
@@ -48,8 +48,8 @@ namespace GooglePlayGames
                     .Where(s => timeSpan == LeaderboardTimeSpan.AllTime
                         || (timeSpan == LeaderboardTimeSpan.Daily ? s.date.Date == now.Date : now - s.date <= TimeSpan.FromDays(7)))
                     .GroupBy(s => s.userID)
-                    .Select(g => g.OrderByDescending(s => s.value).First())
-                    .OrderByDescending(s => s.value)
+                    .Select(g => g.OrderBy(s => s.value).First())
+                    .OrderBy(s => s.value)
                     .Select((s, i) => (IScore)new PlayGamesScore(s.date, leaderboardId, i + 1, s.userID, s.value))
                     .ToArray();
                 var mine = best.FirstOrDefault(s => s.userID == localUser.id)

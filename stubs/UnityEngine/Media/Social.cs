@@ -114,6 +114,7 @@ namespace UnityEngine
         public static ISocialPlatform Active { get { return active ?? (active = new LocalPlatform()); } set { active = value; } }
         public static ILocalUser localUser { get { return Active.localUser; } }
         public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback) { Active.LoadUsers(userIDs, callback); }
+        public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
     }
 }
