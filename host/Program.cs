@@ -91,7 +91,7 @@ public static class Program
         int dot = target.LastIndexOf('.');
         string name = target.Substring(0, dot), method = target.Substring(dot + 1);
         var go = Find(name);
-        foreach (var c in go.GetComponents<Component>())
+        foreach (var c in go.GetComponents<Component>().OrderBy(c => c.GetType().Name == name ? 0 : 1))
         {
             var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);

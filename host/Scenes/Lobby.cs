@@ -1,9 +1,11 @@
 // The lobby's core roots ("StoreScene"): UI_Player with its champion cards, upgrades, tier box, purchase and skin panels,
 // and the dialogs and messages the lobby shares.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -23,7 +25,7 @@ public static partial class Scenes
         SetSerialized(ui, "message", message);
         SetSerialized(ui, "dialog", dialog);
 
-        // A card per champion (tap Card_<id> selects it), an upgrade row per upgrade (Upgrade_<id>.LevelUp).
+        // A card per champion (tap Card_<id> selects it), an upgrade row per upgrade (tap Upgrade_<id>_purchase levels it up).
         var cards = ChampionCardTable.GetChampionIds().Select(id =>
         {
             var card = Child(root, "Card_" + id, typeof(UI_ChampionCard), typeof(Button));
@@ -32,7 +34,14 @@ public static partial class Scenes
             return c;
         }).ToArray();
         SetSerialized(ui, "champions", cards);
-        SetSerialized(ui, "upgrades", UpgradeTable.GetUpgradeIds().Select(id => Child(root, "Upgrade_" + id, typeof(UI_Upgrade)).GetComponent<UI_Upgrade>()).ToArray());
+        SetSerialized(ui, "upgrades", UpgradeTable.GetUpgradeIds().Select(id =>
+        {
+            var upgrade = Child(root, "Upgrade_" + id, typeof(UI_Upgrade)).GetComponent<UI_Upgrade>();
+            var purchase = Child(upgrade.gameObject, "Upgrade_" + id + "_purchase", typeof(Image), typeof(Button)).GetComponent<Button>();
+            purchase.onClick.AddListener(upgrade.LevelUp);
+            SetSerialized(upgrade, "purchaseButton", purchase);
+            return upgrade;
+        }).ToArray());
 
         var tierBox = Child(root, "TierBox", typeof(TierBox), typeof(Animator));
         SetSerialized(tierBox.GetComponent<TierBox>(), "fadeOutValue", 0.3f);
@@ -40,17 +49,23 @@ public static partial class Scenes
         SetSerialized(ui, "tierBox", tierBox.GetComponent<TierBox>());
         SetSerialized(ui, "startButton", Child(root, "TierStartButton", typeof(TierStartButton)).GetComponent<TierStartButton>());
 
-        // Buying the selected champion.
+        // Buying the selected champion (tap ChampionPurchaseButton).
         var panel = Child(root, "UI_PurchasePanel", typeof(UI_PurchasePanel)).GetComponent<UI_PurchasePanel>();
+        Child(panel.gameObject, "ChampionPurchaseButton", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.Purchase);
         SetSerialized(panel, "floatingMessage", message);
         SetSerialized(panel, "purchaseDialog", purchaseDialog);
         SetSerialized(panel, "priceText", Child(panel.gameObject, "priceText", typeof(CreditText)).GetComponent<CreditText>());
         SetSerialized(panel, "conditionPrefab", Hidden(Child(panel.gameObject, "conditionPrefab", typeof(UI_ChampionPurchaseCondition))).GetComponent<UI_ChampionPurchaseCondition>());
         SetSerialized(ui, "purchasePanel", panel);
 
-        // Skins: a carousel of skin cards cloned from a template, named Skin_<id> once shown.
+        // Skins: a carousel of skin cards cloned from a template, named Skin_<id> once shown; a tap on the focused card buys it
+        // (the template's button holds its listener as the scene does, so each clone calls its own card).
         var skinPanel = Child(root, "SkinPanel", typeof(SkinPanel)).GetComponent<SkinPanel>();
-        var skinUI = Child(skinPanel.gameObject, "skinUIPrefab", typeof(RectTransform), typeof(CanvasGroup), typeof(UI_ChampionSkin)).GetComponent<UI_ChampionSkin>();
+        var skinUI = Child(skinPanel.gameObject, "skinUIPrefab", typeof(RectTransform), typeof(CanvasGroup), typeof(UI_ChampionSkin), typeof(Button)).GetComponent<UI_ChampionSkin>();
+        var buySkin = new PersistentCall();
+        SetSerialized(buySkin, "m_Target", skinUI);
+        SetSerialized(buySkin, "m_MethodName", "Purchase");
+        SetSerialized(skinUI.GetComponent<Button>().onClick, "m_PersistentCalls", new List<PersistentCall> { buySkin });
         SetSerialized(skinUI, "floatingMessage", message);
         SetSerialized(skinUI, "purchaseDialog", purchaseDialog);
         SetSerialized(skinUI, "priceText", Child(skinUI.gameObject, "priceText", typeof(CreditText)).GetComponent<CreditText>());
@@ -74,6 +89,17 @@ public static partial class Scenes
         SetSerialized(ui, "adRewardMessage", reward);
 
         foreach (var r in new[] { message, dialog, purchaseDialog, speech, root }) GiveOwnParts(r);
+        FieldOf<Button>(ui, "adGemButton").onClick.AddListener(ui.AdGem);
+        FieldOf<Button>(ui, "adGoldButton").onClick.AddListener(ui.AdGold);
+        SpeechButtons(speech);
+    }
+
+    /// <summary>The speech dialog's skip button skips the script; a tap on its touch area shows the next line.</summary>
+    static void SpeechButtons(GameObject speech)
+    {
+        var dialog = speech.GetComponent<SpeechDialog>();
+        FieldOf<Button>(dialog, "skipButton").onClick.AddListener(dialog.Skip);
+        FieldOf<Image>(dialog, "touchArea").gameObject.AddComponent<Button>().onClick.AddListener(dialog.Next);
     }
 
     /// <summary>Each unset engine-type field (Text, Image, Button, GameObject...) of the game's components under root gets a child of its

@@ -1,5 +1,5 @@
 // The "Quest Stage" scene: the quest stage manager (opened directly it plays its debug stage, the tutorial or the one named by
-// env QUEST_STAGE, e.g. visit_my, with Jinx on the map skin below) and the speech dialog the stages float (call SpeechDialog.Next).
+// env QUEST_STAGE, e.g. visit_my, with Jinx on the map skin below) and the speech dialog the stages float (tap touchArea shows the next line).
 using UnityEngine;
 
 public static partial class Scenes
@@ -10,6 +10,8 @@ public static partial class Scenes
         SetSerialized(manager, "debugMapSkin", Resources.Load<Field.Skin>("Field/Skin/map_rift"));
         SetSerialized(manager, "debugStageId", System.Environment.GetEnvironmentVariable("QUEST_STAGE") ?? "tutorial");
         SetSerialized(manager, "debugOption", new Field.Stage.GenerateOption { tier = Tier.Bronze, championId = "jx", championSkin = "normal" });
-        GiveOwnParts(Hidden(Root("SpeechDialog", typeof(SpeechDialog))));
+        var speech = Hidden(Root("SpeechDialog", typeof(SpeechDialog)));
+        GiveOwnParts(speech);
+        SpeechButtons(speech);
     }
 }

@@ -1,4 +1,4 @@
-// The title's roots ("TitleScene"): TitleScene with its permission message (FloatingMessage); Play loads the lobby;
+// The title's roots ("TitleScene"): TitleScene with its permission message (FloatingMessage, its text translated); Play loads the lobby;
 // the analytics logger, kept across scenes.
 using UnityEngine;
 
@@ -7,7 +7,9 @@ public static partial class Scenes
     static partial void Title()
     {
         var title = Root("TitleScene", typeof(TitleScene));
-        SetSerialized(title.GetComponent<TitleScene>(), "message", Hidden(Child(title, "PermissionMessage", typeof(FloatingMessage))));
+        var permission = Hidden(Child(title, "PermissionMessage", typeof(FloatingMessage)));
+        SetSerialized(permission.GetComponent<FloatingMessage>(), "contextText", Translated(permission, "contextText", "permission_read"));
+        SetSerialized(title.GetComponent<TitleScene>(), "message", permission);
         GiveOwnParts(title);
         Root("AnalyticsLogger", typeof(AnalyticsLogger));
     }
