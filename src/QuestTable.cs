@@ -127,7 +127,7 @@ public class QuestTable : SingletonScriptableObject<QuestTable>
             {
                 index = i,
                 id = someJson[0].str,
-                nids = someJson[1].str.SplitTrim(","),
+                nids = string.IsNullOrEmpty(someJson[1].str) ? new string[0] : someJson[1].str.SplitTrim(","),
                 champion = someJson[2].str.ToLower(),
                 type = someJson[3].str.ToLower(),
                 value = someJson[4].str.ToLower(),
