@@ -113,9 +113,9 @@ public partial class AdvScrollingBackground : MonoBehaviour {
         float diff;
         diff = center.bounds.max.x - center.bounds.min.x;
 
-        if (diff * 0.75f < posX) {
+        if (0 < diff && diff * 0.75f < posX) {
             SetX(posX - diff);
-        } else if (posX < -diff * 0.75f) {
+        } else if (0 < diff && posX < -diff * 0.75f) {
             SetX(posX + diff);
         } else {
             transform.SetLocalPosX(posX);
