@@ -162,16 +162,20 @@ public class GamePad : MonoBehaviour, Initializable
     public void ReleaseLeft()
     {
         isLeftPressed = false;
-        // Releasing one arrow while the other is still held keeps the current state. A stop only
+        // Releasing one arrow while the other is still held turns to the held one. A stop only
         // happens when both are up and OnStop has listeners.
-        if (!isRightPressed && OnStop != null)
+        if (isRightPressed)
+            state = ArrowState.Right;
+        else if (OnStop != null)
             state = ArrowState.Stop;
     }
 
     public void ReleaseRight()
     {
         isRightPressed = false;
-        if (!isLeftPressed && OnStop != null)
+        if (isLeftPressed)
+            state = ArrowState.Left;
+        else if (OnStop != null)
             state = ArrowState.Stop;
     }
 }
