@@ -145,6 +145,7 @@ public class LevelDrawer : SerializedMonoBehaviour
         if (spawner != null)
           keyToSpawnerPrefab.Add(key, spawner);
       }
+    OnUpdateDrawType();
   }
 
   /// <summary>
@@ -304,14 +305,14 @@ public class LevelDrawer : SerializedMonoBehaviour
       worldPos.z = 0;
       if (drawType != DrawType.Object && drawType != DrawType.Spawner)
       {
-        // The cast to int truncates toward zero, so coordinates left of or below the origin snap
-        // one tile off; the decrements below correct this.
+        // The cast to int truncates toward zero, so coordinates left of or below the grid origin
+        // snap one tile off; the decrements below correct this.
         var tileX = (int)((worldPos.x - center.x) / tileWidth);
         var tileY = (int)((worldPos.y - center.y) / tileWidth);
 
-        if (worldPos.x < -tileWidth / 2f)
+        if ((worldPos.x - center.x) / tileWidth < tileX)
           tileX--;
-        if (worldPos.y < -tileWidth / 2f)
+        if ((worldPos.y - center.y) / tileWidth < tileY)
           tileY--;
 
         var x = center.x + tileX * tileWidth;
