@@ -13,7 +13,7 @@ public class SpriteStorage : SingletonScriptableObject<SpriteStorage>
     [SerializeField] private Sprite defaultSprite;
     private const string parentFolder = "Assets/LoL Slug Sprites/Resources";
 
-    [FolderPath(ParentFolder = parentFolder)]
+    [FolderPath(ParentFolder = parentFolder)] [SerializeField]
     private string mapObjectPath;
 
     [FolderPath(ParentFolder = parentFolder)] [SerializeField]
