@@ -8,7 +8,7 @@ public class UI_Combo : MonoBehaviour
     [SerializeField] private Image guageImage = null;
     [SerializeField] private Animator fireAnimaor = null;
 
-    [Range(0, 1)]
+    [Range(1, 2)]
     [SerializeField] private float highScale = 1.15f;
     [SerializeField] private float maxScale = 1.1f;
     [SerializeField] private float highToMax = 0.2f;
