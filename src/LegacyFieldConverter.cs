@@ -144,6 +144,7 @@ public class LegacyFieldConverter : SerializedMonoBehaviour
                 if (!monsterConvert.ContainsKey(monster_name))
                 {
                     Debug.LogError($"Can't Find {spawner.name}, {value}, {monster_name}");
+                    DestroyImmediate(mark.gameObject);
                     continue;
                 }
 
@@ -154,6 +155,7 @@ public class LegacyFieldConverter : SerializedMonoBehaviour
                 if (string.IsNullOrEmpty(value))
                 {
                     Debug.Log("Match Error " + spawner.name + " : " + value);
+                    DestroyImmediate(mark.gameObject);
                     continue;
                 }
 
