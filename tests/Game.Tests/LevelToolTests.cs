@@ -34,4 +34,23 @@ public class LevelToolTests : GameTest
         Assert.Equal(new[] { false, true, false }, cells.Take(3).Select(c => c.GetComponent<Toggle>().isOn));
         Assert.Equal(new[] { true, true, false }, cells.Take(3).Select(c => c.transform.Find("Key").GetComponent<Text>().enabled));
     }
+
+    /// <summary>Before any mode key the drawer places the serialized mode's first piece; a tile left of the grid origin snaps to the cell left of it.</summary>
+    [Fact]
+    public void DrawerPlacesTheFirstPieceAndSnapsLeftOfTheOrigin()
+    {
+        SceneManager.LoadScene("Level Tools");
+        foreach (var c in new[] { "key Space", "key Mouse0", "up Mouse0", "key LeftArrow", "wait 2.1", "up LeftArrow", "key Mouse0", "up Mouse0", "up Space" }) Run(c);
+        var placed = Program.Find("Platform Set 7").transform.Find("Nears").GetComponentsInChildren<SpriteRenderer>().Skip(3)
+            .Select(r => $"{r.name}@{r.transform.position.x:0.##}");
+        Assert.Equal("oj_sr_ground_1(Clone)@3.84 oj_sr_ground_1(Clone)@-1.28", string.Join(" ", placed));   // the pointer rests at 4, then a little left of 0
+    }
+
+    /// <summary>A legacy bush takes one of the bush sprites.</summary>
+    [Fact]
+    public void LegacyBushTakesABushSprite()
+    {
+        var bush = new GameObject("Bush", typeof(SpriteRenderer), typeof(Bush));
+        Assert.StartsWith("oj_sr_bush_", bush.GetComponent<SpriteRenderer>().sprite.name);
+    }
 }
