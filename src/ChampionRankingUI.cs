@@ -150,9 +150,8 @@ public class ChampionRankingUI : SerializedMonoBehaviour
         {
             var championTier = (Tier)AdvStaticComponent<Player>.instance.GetChampion(champion).tier;
             // If the current tier is above what the new champion has reached, it drops to the
-            // champion's tier, except when that tier is Common. SelectTier then reloads too, so
-            // one click can start two loads.
-            if (championTier != Tier.Common && championTier < tier) SelectTier(championTier);
+            // champion's tier, except when that tier is Common. The scores load once, below.
+            if (championTier != Tier.Common && championTier < tier) SelectTier(championTier, false);
             if (updateScore) UpdateScore();
         }
     }
@@ -217,8 +216,10 @@ public class ChampionRankingUI : SerializedMonoBehaviour
                 // 리셋
                 scoreUIs.DisableAll();
 
-                // UserUI 에 나의 점수 출력, Scores[0] 과 같을 수 있음.
-                SetUserScore(userScoreUI, scoreData.PlayerScore, Social.localUser.userName);
+                // UserUI 에 나의 점수 출력, Scores[0] 과 같을 수 있음. A failed request or a board
+                // without the player's score has no player score, and the row is hidden.
+                if (scoreData.PlayerScore != null) SetUserScore(userScoreUI, scoreData.PlayerScore, Social.localUser.userName);
+                else userScoreUI.gameObject.SetActive(false);
 
                 // loading 제거
                 loading.gameObject.SetActive(false);

@@ -64,5 +64,12 @@ public class CloudTests : GameTest
         SceneManager.LoadScene("StoreScene");
         PlayerLoop.Frame();
         Assert.Equal((int)Tier.Silver, PlayerPrefs.GetInt("CRU.Tier"));
+
+        // A saved tier above il's drops to il's when the panel wakes, and nothing loads before its delay.
+        PlayerPrefs.SetInt("CRU.Tier", (int)Tier.Platinum);
+        Run("tap RankingButton");
+        Assert.Equal("", Text("txt_name"));
+        Run("wait 2");
+        Assert.Equal("Player", Text("txt_name"));
     }
 }
