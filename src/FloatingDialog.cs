@@ -81,6 +81,7 @@ public class FloatingDialog : FloatingUI
         {
             OnAccept();
         }
+        InputManager.TryRemoveBackButtonEvent(Reject);
         Close();
     }
 

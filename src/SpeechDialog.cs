@@ -132,12 +132,13 @@ public class SpeechDialog : AdvStaticComponent<SpeechDialog>
 
     public void SpeechEnd()
     {
-        // The callback runs before the panel hides and is cleared afterwards, so each Float calls
-        // it at most once.
-        if (OnEnd != null) OnEnd();
+        // The callback is cleared and runs after the panel hides, so each Float calls it at most
+        // once and it may float the next script.
+        var end = OnEnd;
         speechPanel.gameObject.SetActive(false);
         touchArea.raycastTarget = false;
         OnEnd = null;
         gameObject.SetActive(false);
+        if (end != null) end();
     }
 }

@@ -76,6 +76,25 @@ public class LobbyTests : GameTest
         Assert.Equal("pool", Object.FindObjectOfType<SkinPanel>().selectedSkin.id);
     }
 
+    /// <summary>A speech's end may float the next speech, and a back press after an accepted dialog asks to exit.</summary>
+    [Fact]
+    public void NextSpeechAndBackAfterAnAcceptedDialog()
+    {
+        Open();
+        SpeechDialog.FloatScript("quest_0", () => SpeechDialog.FloatScript("quest_101"), true);
+        Run("call SpeechDialog.Skip");
+        Run("wait 1");
+        Assert.True(Shown("speechPanel"));
+        Assert.NotEqual("", Program.Find("speechText").GetComponent<UnityEngine.UI.Text>().text);
+
+        Run("call UI_Player.AdGem");
+        Run("call AdDialog.Accept");
+        Run("call AdRewardMessage.Accept");
+        Run("key Escape");
+        Run("wait 0.1");
+        Assert.True(Shown("FloatingDialog"));
+    }
+
     [Fact]
     public void UpgradeTakesGoldAndIsRefusedWithout()
     {
