@@ -178,8 +178,7 @@ public class UI_Player : MonoBehaviour
         {
             askAdDialog.Float(player.adGem, () =>
             {
-                adRewardMessage.Float(player.adGem);
-                player.AdGem(null, null);
+                player.AdGem(() => adRewardMessage.Float(player.adGem), null);
             }, null);
         }
 
