@@ -288,8 +288,8 @@ public class WorldMap : StaticComponent<WorldMap> {
     Vector3 originPos = content.transform.position;
     Vector3 endPos = originPos + Vector3.right * diffToCenter;
     // 끝부분 처리
-    if (0 < endPos.x) {
-      // When the target overshoots x = 0, the duration is stretched by 1 / the fraction of the
+    if (originPos.x < 0 && 0 < endPos.x) {
+      // When the move crosses x = 0 from the left, the duration is stretched by 1 / the fraction of the
       // path that lies before 0. Origin -100 and end 100 give fraction 0.5, so the duration
       // becomes 0.6 s.
       float lerp = Mathf.InverseLerp(originPos.x, endPos.x, 0);
