@@ -17,6 +17,8 @@ public class ChampionRankingUIAnimation : SerializedMonoBehaviour
     [SerializeField] private float cDuring;
     [SerializeField] private float cSize = 1.0f;
 
+    private List<Sequence> entrances = new List<Sequence>();
+
     [Button]
     private void Ready()
     {
@@ -54,6 +56,8 @@ public class ChampionRankingUIAnimation : SerializedMonoBehaviour
         // Stops any entrance animation still running, then snaps everything to visible so every
         // element fades out from a known starting point.
         StopAllCoroutines();
+        foreach (var entrance in entrances) entrance.Kill();
+        entrances.Clear();
         Recovery();
         StartCoroutine(Disappearing());
     }
@@ -96,6 +100,7 @@ public class ChampionRankingUIAnimation : SerializedMonoBehaviour
 
             seq.Append(element.transform.DOScale(1, cDuring));
             seq.Join(element.DOFade(1, cDuring));
+            entrances.Add(seq);
 
             yield return new WaitForSeconds(cInterval);
         }

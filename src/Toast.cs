@@ -11,6 +11,8 @@ public class Toast : StaticComponent<Toast>
     [SerializeField]
     private float fading;
 
+    private Sequence seq;
+
     public static void Float(string text)
     {
         instance.Float_(text);
@@ -21,7 +23,8 @@ public class Toast : StaticComponent<Toast>
         gameObject.SetActive(true);
         this.text.text = text;
 
-        var seq = DOTween.Sequence();
+        if (seq != null) seq.Kill();
+        seq = DOTween.Sequence();
         // Snaps alpha back to 1 at once, since an earlier call may have left the text faded out.
         seq.Append(this.text.DOFade(1, 0));
         seq.AppendInterval(during);
