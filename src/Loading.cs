@@ -19,6 +19,7 @@ public class Loading : AdvStaticComponent<Loading>
     public static void Wait(string description, Func<bool> waiting)
     {
         AdvStaticComponent<Loading>.instance.Open(waiting);
+        AdvStaticComponent<Loading>.instance.text.text = description;
     }
 
     public static Loading Wait()
