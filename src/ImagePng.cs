@@ -26,11 +26,20 @@ public class ImagePng : MonoBehaviour
         // The path is relative to StreamingAssets and joined with a forward slash.
         WWW www = new WWW(Application.streamingAssetsPath + "/" + path);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogError(path + ": " + www.error);
+            www.Dispose();
+            yield break;
+        }
 
         // The sprite covers the whole texture, and the pivot is normalized, so 0.5, 0.5 is its
         // centre.
-        Rect rect = new Rect(0, 0, www.texture.width, www.texture.height);
-        image.sprite = Sprite.Create(www.texture, rect, pivot, pixelPerUnit);
+        // Each read of www.texture makes a new texture, so it is read once.
+        Texture2D texture = www.texture;
+        www.Dispose();
+        Rect rect = new Rect(0, 0, texture.width, texture.height);
+        image.sprite = Sprite.Create(texture, rect, pivot, pixelPerUnit);
         // The colour is applied only after loading finishes.
         image.color = color;
     }

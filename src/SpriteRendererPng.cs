@@ -25,11 +25,20 @@ public class SpriteRendererPng : MonoBehaviour
         // The path is relative to StreamingAssets and joined with a forward slash.
         WWW www = new WWW(Application.streamingAssetsPath + "/" + path);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.LogError(path + ": " + www.error);
+            www.Dispose();
+            yield break;
+        }
 
         // The whole texture becomes the sprite; with pixelPerUnit 100, a 200-pixel-wide image
         // spans 2 world units.
-        Rect rect = new Rect(0, 0, www.texture.width, www.texture.height);
-        sr.sprite = Sprite.Create(www.texture, rect, pivot, pixelPerUnit);
+        // Each read of www.texture makes a new texture, so it is read once.
+        Texture2D texture = www.texture;
+        www.Dispose();
+        Rect rect = new Rect(0, 0, texture.width, texture.height);
+        sr.sprite = Sprite.Create(texture, rect, pivot, pixelPerUnit);
         // The colour is set only once the sprite is in place.
         sr.color = color;
     }

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly byte[] data;
 
@@ -24,6 +24,7 @@ namespace UnityEngine
         public string url { get; }
         public string error { get; }
         public bool isDone { get { return true; } }
+        public void Dispose() { }
         public override bool keepWaiting { get { return false; } }
         public byte[] bytes { get { return data ?? new byte[0]; } }
 
