@@ -117,6 +117,8 @@ namespace MiniGame
             // With an interval of 0.1 and three panels, the last starts 0.2s after the first.
             foreach (var panel in panels)
             {
+                // Back to the resting place first: Initialize has already pushed the panel once.
+                panel.transform.localPosition = Vector3.zero;
                 panel.transform.position += Vector3.right * panelOriginRight;   
                 panel.alpha = 0f;
                 
