@@ -59,14 +59,19 @@ public class Irelia : Champion
         UltimateEffect();
         AdvScrollingBackground.Enable("Field.Background.Ionia");
         AdvScrollingBackground.Enable("Field.Background.Ionia Rocks");
-        // The backgrounds and the ultimating flag reset only when the skill's after-delay runs.
-        option.OnAfterDelay += () => {
+        // The backgrounds and the ultimating flag reset when the skill's after-delay runs, or at
+        // once when the skill does not start.
+        System.Action reset = () => {
             AdvScrollingBackground.Disable("Field.Background.Ionia");
             AdvScrollingBackground.Disable("Field.Background.Ionia Rocks");
             ultimating = false;
         };
+        option.OnAfterDelay += reset;
         var result = base.SkillB(option, target);
-        if (!result) return false;
+        if (!result) {
+            reset();
+            return false;
+        }
         // Removes B from the attacking set so basic attacks stay usable during it.
         attacking.Remove(skill_B);
         return true;
