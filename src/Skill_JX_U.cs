@@ -8,16 +8,18 @@ public class Skill_JX_U : Skill_Shoot
 	private float smoothConvertingTime;
 
 	private float originXOffset;
+	private float originSmoothness;
 	private Transform originCamTarget;
 	protected override void Active(Attack attack, TargetTags targetTags)
 	{
 		PlayLoopSound();
 		base.Active(attack, targetTags);
 
-		// The camera target and offset are saved here so OnDestroyBullet can restore them after
-		// following the bullet.
+		// The camera target, offset and smoothness are saved here so OnDestroyBullet can restore
+		// them after following the bullet.
 		originCamTarget = ProCamera2D.Instance.CameraTargets[0].TargetTransform;
 		originXOffset = ProCamera2D.Instance.CameraTargets[0].TargetOffset.x;
+		originSmoothness = ProCamera2D.Instance.HorizontalFollowSmoothness;
 
 		// The camera follows the bullet with almost no smoothing. The owner is locked and
 		// invincible until the bullet is gone.
@@ -40,6 +42,7 @@ public class Skill_JX_U : Skill_Shoot
 
 			ProCamera2D.Instance.CameraTargets[0].TargetTransform = originCamTarget;
 			ProCamera2D.Instance.CameraTargets[0].TargetOffset.x = originXOffset;
+			ProCamera2D.Instance.HorizontalFollowSmoothness = originSmoothness;
 			shootedBullet.OnDestroy -= OnDestroyBullet;
 
 			((Champion)owner).UnLock();
