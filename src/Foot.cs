@@ -18,6 +18,7 @@ public class Foot : MonoBehaviour
     int jumpCount;
     bool isGround;
     bool useJump = false;
+    bool knockedBack;
 
     string groundTag;
 
@@ -42,6 +43,8 @@ public class Foot : MonoBehaviour
     /// </summary>
     void OnCollisionEnter2D(Collision2D collision)
     {
+        knockedBack = false;
+
         if (!useJump)
             return;
 
@@ -90,6 +93,7 @@ public class Foot : MonoBehaviour
         // walking speed; vertical speed is kept.
         rb.velocity = new Vector2(0, rb.velocity.y);
         rb.AddForce(force);
+        knockedBack = !rb.isKinematic;
     }
 
     float atFootSound;
@@ -128,9 +132,10 @@ public class Foot : MonoBehaviour
         if (rb.bodyType == RigidbodyType2D.Static)
             return;
 
-        // Velocity is reapplied every frame, so a horizontal push from AddForce only lasts until
-        // the next Update overwrites x.
-        rb.velocity = new Vector2(velocity, rb.velocity.y);
+        // Velocity is reapplied every frame, except after a knockback until the body next touches
+        // something, so the push is not overwritten.
+        if (!knockedBack)
+            rb.velocity = new Vector2(velocity, rb.velocity.y);
     }
 
     public void MoveLeft()
