@@ -55,7 +55,6 @@ public class Skill_MY_U : Skill
 				break;
 			
 			Attack(attack, targetTags);
-			AudioManager.PlaySound(attackSounds.Random());
 			yield return new WaitForSeconds(attackInterval);
 		}
 		StopLoopSound();
