@@ -15,7 +15,7 @@ public class Skill_Irelia_Dash : Skill
 	{
 		base.Awake();
 		// The particles are unparented so that owner rotation does not carry them. Update moves
-		// them to the owner every frame.
+		// them to the owner every frame, and OnDestroy removes them.
 		ps.transform.SetParent(null);
 	}
 	public override bool Active(Character owner, Option option, IHitableObject target = null)
@@ -49,6 +49,7 @@ public class Skill_Irelia_Dash : Skill
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
+		if (ps != null) Destroy(ps.gameObject);
 	}
 	public override bool CanKill(int hp)
 	{
