@@ -54,13 +54,12 @@ public class Skill_Red_Laser : Skill
 
 			if (hit1)
 			{
-				// A particle moves to the transform of the hit object, not to the hit point. When
-				// nothing is hit, it stays where it was.
-				leftParticle.transform.position = hit1.transform.position;
+				// A particle moves to the hit point. When nothing is hit, it stays where it was.
+				leftParticle.transform.position = hit1.point;
 			}
 			if (hit2)
 			{
-				rightParticle.transform.position = hit2.transform.position;
+				rightParticle.transform.position = hit2.point;
 			}
 
 			yield return new WaitForEndOfFrame();
