@@ -26,9 +26,11 @@ public class UI_Skill : MonoBehaviour
     private void OnDestroy()
     {
         
-        // Unsubscribes so the skill does not keep calling into a destroyed widget.
+        // Unsubscribes and stops the tween so neither keeps calling into a destroyed widget.
         if(skill != null)
             skill.guage.OnUpdate -= UpdateGuage;
+        if(guaging != null)
+            guaging.Kill();
     }
 
     private void UpdateGuage()
