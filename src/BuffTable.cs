@@ -36,14 +36,13 @@ public class BuffTable : SingletonScriptableObject<BuffTable>
     [Button]
     void Bake()
     {
-        // Add throws on two sprites with the same name. The source list is cleared afterwards, so
-        // baking a second time fails on a null list.
+        // Add throws on two sprites with the same name. The source list is kept, so a later bake
+        // rebuilds the dictionary from every icon.
         bakedBuffSprites = new Dictionary<string, Sprite>();
         foreach (var icon in buffSprites)
         {
             bakedBuffSprites.Add(icon.name, icon);
         }
-        buffSprites = null;
     }
 
     /// <summary>
