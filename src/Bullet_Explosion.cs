@@ -70,8 +70,7 @@ public class Bullet_Explosion : MonoBehaviour
             // OnHit is cleared so the burst damage does not set off the bullet's hit handlers
             // again.
             attack.OnHit = null;
-            // The multiplier is applied to the shared attack, so each target hit in one burst
-            // scales the damage again.
+            // attack is a copy of the bullet's, so the multiplier applies once to each target.
             attack.damage = (int)(attack.damage * damage);
 
             hited.Hited(attack);
