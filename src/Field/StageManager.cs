@@ -46,7 +46,7 @@ namespace Field
         static float startTime;
         /// <summary>
         /// InitOnce sets this to true, so later scene loads skip run-wide setup and keep gold, gem,
-        /// start time and resurrections until StartStage resets it.
+        /// start time and resurrections until a fresh StartStage or a game over resets it.
         /// </summary>
         static bool isRetry = false;
 
@@ -59,7 +59,7 @@ namespace Field
         protected static void StartStage(string SceneName, Stage.GenerateOption option, Skin mapSkin, int maxResCount, bool isRetry = false)
         {
             isDebugMode = false;
-            StageManager.isRetry = isRetry;
+            StageManager.isRetry &= isRetry;
             StageManager.mapSkin = mapSkin;
             StageManager.maxResCount = maxResCount;
             StageManager.option = option;
@@ -156,9 +156,6 @@ namespace Field
                     GameOver();
             };
 
-            // The start time is reset for each attempt, so elapsedTime covers only the current
-            // try.
-            startTime = Time.unscaledTime;
             stage = CreateStage();
             stage.transform.position = Vector3.zero;
 
@@ -195,10 +192,10 @@ namespace Field
         public virtual void GameOver()
         {
             AudioManager.PlayMusic("bgm_fail", 1.5f);
-            // Run-wide state is rebuilt after saving, so a retry starts with fresh gold, gem and
-            // revives.
+            // Run-wide state is rebuilt on the next load after saving, so a retry starts with fresh
+            // gold, gem and revives.
             SaveResult();
-            InitOnce();
+            isRetry = false;
         }
 
         public virtual void Exit()

@@ -57,6 +57,29 @@ public class QuestStageTests : GameTest
         Assert.Equal(gold + StageManager.gold, Player.instance.GetChampion("jx").gold);
     }
 
+    /// <summary>Dying with no revives left in the defence stage ends the run without starting the stage again or
+    /// spending its gold; Retry starts it afresh.</summary>
+    [Fact]
+    public void GameOverStartsTheStageOnlyOnRetry()
+    {
+        LobbyWithJinx();
+        QuestStageManager.StartQuestStage("visit_my", new Stage.GenerateOption { championId = "jx", championSkin = "normal" });
+        Run("wait 1");
+        int starts = 0;
+        QuestStageManager.OnStartQuestStage += id => starts++;
+        StageManager.gold.Add(7);
+        StageManager.champion.Hited(new Attack(1000, null));
+        Run("wait 0.5");
+        Run("tap Give Up");
+        Run("wait 1");
+        Assert.Equal(0, starts);
+        Assert.Equal(7, (int)StageManager.gold);
+        Run("call QuestStageManager.Retry");
+        Run("wait 1");
+        Assert.Equal(1, starts);
+        Assert.Equal(0, (int)StageManager.gold);
+    }
+
     /// <summary>Kill quest 107 open in the save: its start button opens Jinx's Bronze stage, whose checker counts the melee
     /// kills to success; the lobby shows the progress after the exit.</summary>
     [Fact]
