@@ -44,8 +44,6 @@ namespace Field
                     continue;
                 }
 
-                coinCount--;
-
                 AudioManager.PlaySound("coin2");
                 var coin = FloatingObject.Generate(FloatingObject.Type.Coin);
                 // Coins spawn at the centre and tween outward over speed seconds.
