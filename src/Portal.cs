@@ -53,9 +53,9 @@ public class Portal : MonoBehaviour
             float curTime = Time.time;
             float cur = Mathf.InverseLerp(srcTime, dstTime, curTime);
             slider.value = cur;
-            // InverseLerp clamps to 1, so this ends the loop once guagingTime has passed; a time
-            // of 0 finishes on the first frame.
-            if (1f <= cur)
+            // This ends the loop once guagingTime has passed; a time of 0 finishes on the first
+            // frame.
+            if (dstTime <= curTime)
             {
                 break;
             }
