@@ -1,4 +1,6 @@
+using System.Reflection;
 using Field;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -34,5 +36,31 @@ public class TierStageTests : GameTest
         Assert.Equal(gold, (int)Player.instance.GetChampion("il").gold);
         Run("tap Card_il");
         Assert.Contains($"goldText: \"{gold}\"", Program.Show("UI_Player"));
+    }
+
+    /// <summary>A coin bomb drops as many coins as it is given.</summary>
+    [Fact]
+    public void CoinBombDropsItsCount()
+    {
+        SceneManager.LoadScene("Tier Stage");
+        Run("wait 0.5");
+        int coins = Object.FindObjectsOfType<FloatingObject>().Length;
+        CoinBomb.GenerateCoin(StageManager.champion.transform.position, 15);
+        Assert.Equal(coins + 15, Object.FindObjectsOfType<FloatingObject>().Length);
+    }
+
+    /// <summary>The Silver jungle's portal, set to no gauge time, lets the champion through as soon as it enters.</summary>
+    [Fact]
+    public void PortalWithNoGaugeTimeFiresAtOnce()
+    {
+        TierStageEndTests.StartBronze(Tier.Silver);
+        var portal = Program.Find("Go Jungle").GetComponent<Portal>();
+        portal.transform.parent.GetComponent<CellGroup>().See();   // as when the champion reaches the jungle
+        typeof(Portal).GetField("guagingTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(portal, 0f);
+        Champion entered = null;
+        portal.OnEvent += c => entered = c;
+        StageManager.champion.transform.position = portal.transform.position;
+        Run("wait 0.5");
+        Assert.Same(StageManager.champion, entered);
     }
 }
