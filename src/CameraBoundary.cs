@@ -66,15 +66,15 @@ public class CameraBoundary : MonoBehaviour
         if (isEnabled)
             return;
 
-        // With useOnce the trigger collider is turned off, so leaving the box no longer releases
-        // the camera.
-        if (useOnce)
-            box.enabled = false;
-
         isEnabled = true;
 
         // Limits are read from the collider bounds each time, so moving the box moves the limits.
         UpdateBoundary();
+
+        // With useOnce the trigger collider is turned off, so leaving the box no longer releases
+        // the camera.
+        if (useOnce)
+            box.enabled = false;
 
         boundary.enabled = true;
     }
