@@ -148,6 +148,7 @@ namespace Field
         [Button]
         void Fail()
         {
+            StopAllCoroutines();
             AudioManager.PlayMusic("bgm_fail", 1.5f);
             // Time slows to a tenth; SetUpdate(true) on the last tween keeps the button fade
             // independent of that slowed time.
