@@ -64,8 +64,8 @@ public class Zoom : MonoBehaviour {
     sequence.Join(move);
 
     sequence.AppendInterval(delay);
-    // With no loops, this fires once, after the hold interval.
-    sequence.OnStepComplete(() => { OnZoomArrive?.Invoke(); });
+    // This fires once, after the hold interval.
+    sequence.AppendCallback(() => { OnZoomArrive?.Invoke(); });
 
     if (Com.LuisPedroFonseca.ProCamera2D.ProCamera2D.Exists) {
       sequence.OnComplete(() => {  // HACK PPF바뀔때 일어나는 문제 방지

@@ -45,6 +45,7 @@ namespace DG.Tweening
         public static Sequence Append(this Sequence s, Tween t) { s.Insert(s.duration, t); return s; }
         public static Sequence Join(this Sequence s, Tween t) { s.Insert(s.LastStart, t); return s; }
         public static Sequence AppendInterval(this Sequence s, float interval) { s.Interval(interval); return s; }
+        public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.Insert(s.duration, new Tweener(null, 0, null, p => { }) { onComplete = callback }); return s; }
     }
 
     public static class TweenExtensions
