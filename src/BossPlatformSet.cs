@@ -70,9 +70,10 @@ public class BossPlatformSet : PlatformSet
         }
 
         // Time first drops to 0.05, then rises in ten steps of 0.1 back to 1.0. Each wait is 0.3
-        // times the new scale in scaled time, so about 0.3 real seconds per step and about 3
+        // times the new scale in scaled time, so about 0.3 real seconds per step and about 3.3
         // seconds in all.
         Time.timeScale=0.05f;
+        yield return new WaitForSeconds(0.3f*Time.timeScale);
         for (int i = 1; i <= 10; i++)
         {
             Time.timeScale = 0.1f*i;
