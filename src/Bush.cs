@@ -34,7 +34,7 @@ public class Bush : MonoBehaviour
         // The second step swings past zero by the fraction "bound" of the first tilt. For example,
         // with angle 20 and bound 0.5 it goes to -10 over 1.5 times movingSpeed.
         moving.Append(transform.DORotate(new Vector3(xAngle, angle * -bound), movingSpeed * (1 + bound), RotateMode.Fast));
-        moving.Append(transform.DORotate(new Vector3(xAngle, 0), 1 - bound * movingSpeed, RotateMode.Fast));
+        moving.Append(transform.DORotate(new Vector3(xAngle, 0), (1 - bound) * movingSpeed, RotateMode.Fast));
     }
 
     DG.Tweening.Sequence moving;
