@@ -58,14 +58,18 @@ public class Magnet : MonoBehaviour
             Analytics.CustomEvent("EXCEPTION_MAGNET_ITEM_" + collision.name);
             return;
         }
+        if (items.Contains(item)) return;
         items.Add(item);
 
-        // Once the item is acquired it leaves the list, so it is not moved any further.
-        item.OnAcquired += delegate
+        // Once the item is acquired it leaves the list and drops this handler, so it is not moved
+        // any further.
+        System.Action onAcquired = null;
+        onAcquired = delegate
         {
             items.Remove(item);
-            return;
+            item.OnAcquired -= onAcquired;
         };
+        item.OnAcquired += onAcquired;
     }
 
     void FixedUpdate()
