@@ -81,7 +81,7 @@ namespace Field
 			newRecordText.Fade(0);
 			newRecordText.transform.localScale = Vector3.one * nrlargeScale;
 
-			// Logs the color with the flag as the context argument.
+			// Logs the color and the flag.
 			Debug.Log(newRecordText.color, isNewRecord);
 
 			// Time counts up from 00:00 to the clear time while fading in, then the new-record
