@@ -131,7 +131,7 @@ public abstract class JungleMonster : Character
         startBattle = true;
 
         foreach (Champion champion in FindObjectsOfType<Champion>())
-            targets.Add(champion);
+            AddTarget(champion);
 
         StartCoroutine(Charging());
         StartCoroutine(Firing());
@@ -156,6 +156,10 @@ public abstract class JungleMonster : Character
                     continue;
 
                 yield return new WaitForSeconds(0.3f);
+                // The last target may have died during the wait.
+                if (targets.Count == 0 || target == null)
+                    continue;
+
                 Vector2 dir = target.transform.position - transform.position;
                 if (dir.x < 0)
                     FacingLeft();
@@ -189,7 +193,7 @@ public abstract class JungleMonster : Character
 
         // Anything that lands a hit becomes a target, added only once.
         if (!targets.Contains(attack.owner))
-            targets.Add(attack.owner);
+            AddTarget(attack.owner);
 
         // The buff goes to the champion whose hit killed the boss.
         if(isDead && attack.owner is Champion)

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Field;
+using UnityEngine;
+using Xunit;
+
+public class MonsterTests : GameTest
+{
+    static List<Character> Targets(JungleMonster boss) =>
+        (List<Character>)typeof(JungleMonster).GetField("targets", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(boss);
+
+    /// <summary>A champion that dies in the fight leaves the boss's targets, even within the AI's 0.3 second wait;
+    /// brought back and targeted again, it is faced and fought.</summary>
+    [Fact]
+    public void TheBossDropsADeadChampionAndFightsItAgainOnceRevived()
+    {
+        TierStageEndTests.StartBronze();
+        var champion = StageManager.champion;
+        var boss = JungleMonster.Generate("blue");
+        boss.transform.position = champion.transform.position + Vector3.right * 6;
+        boss.StartBattle();
+        Run("wait 1.1");
+        champion.Hited(new Attack(1000, null));
+        Run("wait 0.5");
+        Assert.Empty(Targets(boss));
+
+        Run("tap Ad Revive");
+        Run("wait 0.5");
+        boss.FacingRight();
+        boss.AddTarget(champion);
+        Run("wait 1");
+        Assert.Equal(Character.Facing.Left, boss.facing);
+    }
+}
