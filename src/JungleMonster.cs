@@ -100,7 +100,7 @@ public abstract class JungleMonster : Character
 
     protected void DrawCircle(Color color, float range)
     {
-        Color tempColor = color;
+        Color tempColor = Gizmos.color;
         Gizmos.color = color;
         Gizmos.DrawWireSphere(GetPosition(), range);
         Gizmos.color = tempColor;
