@@ -230,12 +230,11 @@ public class Monster : Character
     {
         while (true)
         {
-            // Charges one skill per frame, each with that frame's delta.
+            // Charges every skill once per frame, each with that frame's delta.
             for (int i = 0; i < skills.Length; i++)
-            {
                 skills[i].Charge(Time.deltaTime);
-                yield return new WaitForEndOfFrame();
-            }
+
+            yield return new WaitForEndOfFrame();
         }
     }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading.Tasks;
 using Field;
 using UnityEngine;
 using Xunit;
@@ -30,5 +31,22 @@ public class MonsterTests : GameTest
         boss.AddTarget(champion);
         Run("wait 1");
         Assert.Equal(Character.Facing.Left, boss.facing);
+    }
+
+    /// <summary>A monster without skills, pooled and handed out, lets the frames go on.</summary>
+    [Fact]
+    public void AMonsterWithoutSkillsComesFromThePoolAndTheGameRuns()
+    {
+        TierStageEndTests.StartBronze();
+        var holder = new GameObject("holder");
+        holder.SetActive(false);
+        var prefab = Object.Instantiate(MonsterTable.GetMonsterPrefab("melee"), holder.transform);
+        Object.DestroyImmediate(prefab.GetComponentInChildren<Skill>(true).gameObject);
+        prefab.transform.position = StageManager.champion.transform.position + Vector3.right * 50;
+
+        var pooled = Task.Run(() => { Pooling.TryAddPrefab(prefab, 1); return Pooling.GetPooledObject(prefab); });
+        Assert.True(pooled.Wait(5000));
+        Run("wait 0.5");
+        Assert.True(pooled.Result.gameObject.activeInHierarchy);
     }
 }
