@@ -33,8 +33,8 @@ public class MiniRaptor : Monster
     public override void Resurrection()
     {
         base.Resurrection();
-        // Re-enables the collider that death switched off, since pooled reuse skips Awake.
-        collide.gameObject.SetActive(true);
+        // The contact collider stays off until skill A starts, as it does while walking.
+        collide.gameObject.SetActive(false);
     }
 
     public override bool Dead()
