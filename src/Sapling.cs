@@ -56,10 +56,6 @@ public class Sapling : Monster
 
     public override bool SkillA(Skill.Option option, IHitableObject target = null)
     {
-        sr.color = Color.white;
-        // Turns red over redingTime as a warning before the blast.
-        reding = sr.DOColor(Color.red, redingTime);
-
         if (skillA.Active(this, new Skill.Option()
         {
             OnEnd = () =>
@@ -72,6 +68,10 @@ public class Sapling : Monster
             }
         }))
         {
+            sr.color = Color.white;
+            // Turns red over redingTime as a warning before the blast, only if the skill started.
+            reding = sr.DOColor(Color.red, redingTime);
+
             // Firing sounds play only if the skill actually started.
             StartCoroutine(Firing());
             return true;
