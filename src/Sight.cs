@@ -68,11 +68,11 @@ public class Sight : SerializedMonoBehaviour
 
         var target = collision.GetComponentInParent<Character>();
 
-        // A HashSet ignores duplicates when several colliders of one character enter.
-        targets.Add(target);
-
-        // Dead characters are removed even if they never leave the trigger.
-        target.OnDeadSelf += RemoveTarget;
+        // A HashSet ignores duplicates when several colliders of one character enter, and the
+        // character is watched once. Dead characters are removed even if they never leave the
+        // trigger.
+        if (targets.Add(target))
+            target.OnDeadSelf += RemoveTarget;
 
         OnUpdateTargets?.Invoke();
         OnDetectIn?.Invoke(target);
