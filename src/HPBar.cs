@@ -36,8 +36,11 @@ public class HPBar : PoolableObject
 
     public void SetTarget(Character target)
     {
-        if (target != null)
-            target.OnDamaged -= UpdateHp;
+        if (this.target != null)
+        {
+            this.target.OnDamaged -= UpdateHp;
+            this.target.OnHealed -= UpdateHp;
+        }
 
         this.target = target;
         target.OnDamaged += UpdateHp;
