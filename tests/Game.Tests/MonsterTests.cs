@@ -20,13 +20,13 @@ public class MonsterTests : GameTest
         var boss = JungleMonster.Generate("blue");
         boss.transform.position = champion.transform.position + Vector3.right * 6;
         boss.StartBattle();
-        Run("wait 1.1");
+        Run("wait 1.1");                                   // within the AI's 0.3 second wait
         champion.Hited(new Attack(1000, null));
         Run("wait 0.5");
         Assert.Empty(Targets(boss));
 
         Run("tap Ad Revive");
-        Run("wait 0.5");
+        Run("wait 0.5");                                   // the wait ends with no target
         boss.FacingRight();
         boss.AddTarget(champion);
         Run("wait 1");
@@ -45,7 +45,7 @@ public class MonsterTests : GameTest
         prefab.transform.position = StageManager.champion.transform.position + Vector3.right * 50;
 
         var pooled = Task.Run(() => { Pooling.TryAddPrefab(prefab, 1); return Pooling.GetPooledObject(prefab); });
-        Assert.True(pooled.Wait(5000));
+        Assert.True(pooled.Wait(5000));                    // a monster that never yields would hang here
         Run("wait 0.5");
         Assert.True(pooled.Result.gameObject.activeInHierarchy);
     }
