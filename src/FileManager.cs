@@ -17,11 +17,11 @@ public class FileManager : AdvSingletonComponent<FileManager>
     const string QUEST_PATH = "QUEST";
 
     /// <summary>
-    /// This is true once any tagged record is in the file, including the quest record alone.
+    /// This is true once the player record is in the file; the quest record alone does not count.
     /// </summary>
     static public bool ExistData()
     {
-        return ES2.Exists("data.txt");
+        return ES2.Exists("data.txt?tag=" + PLAYER_PATH);
     }
 
     static public void SaveData(string id, JSONObject json)

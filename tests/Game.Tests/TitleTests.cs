@@ -39,6 +39,16 @@ public class TitleTests : GameTest
         Assert.Equal(Tier.Bronze, (Tier)Player.instance.GetChampion("il").tier);
     }
 
+    /// <summary>A file holding only the old quest record has no player yet: one is made and saved beside it.</summary>
+    [Fact]
+    public void QuestRecordAloneGetsANewPlayerSaved()
+    {
+        FileManager.SaveData("QUEST", new JSONObject("{\"quest id\": 101, \"save data\": {\"currentProgress\": 0}}"));
+        TitleToLobby();
+        Assert.Equal(FileManager.GetVersion(), FileManager.LoadData("Data")["version"].i);
+        Assert.True(Player.instance.GetChampion("il").isPurchased);
+    }
+
     [Fact]
     public void Version1SaveIsUpgradedStepByStep()
     {
