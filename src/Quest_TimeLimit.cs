@@ -20,6 +20,8 @@ public class Quest_TimeLimit : Quest
 
     private void OnStartTierStage(Stage.GenerateOption option)
     {
+        // Drops the handler a failed or abandoned run left behind.
+        TierStageManager.OnEndTierStage -= OnEndTierStage;
         if (CanClear())
             return;
             
@@ -42,7 +44,7 @@ public class Quest_TimeLimit : Quest
     }
     private void OnEndTierStage(Stage.GenerateOption option, int tierStage)
     {
-        // A failed run keeps the end handler subscribed.
+        // A failed run keeps the end handler subscribed until the next stage starts.
         if (checker.state == QuestChecker.State.Fail)
             return;
 

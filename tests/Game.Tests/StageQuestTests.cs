@@ -103,6 +103,8 @@ public class StageQuestTests : GameTest
         ExitToTheList("110");
 
         Start("110");
+        var ends = (Delegate)typeof(TierStageManager).GetField("OnEndTierStage", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.Single(ends.GetInvocationList(), d => d.Target == quest);   // the failed run's end handler is gone
         PlayToTheClear();
         Assert.Contains("Success", Program.Show("QuestCheckerUI"));
         Assert.Equal(1, (int)quest.progress);
