@@ -21,11 +21,13 @@ public class Quest_Scene : Quest
             return;
         StartQuestChecker(0, 1);
         // The clear handler is added only after the matching stage starts and removes itself after
-        // its first call.
+        // the first clear of that stage.
         QuestStageManager.OnClearQuestStage += OnClearQuestStage;
     }
     private void OnClearQuestStage(string stageId)
     {
+        if(this.stageId != stageId)
+            return;
         checker.current.Add(1);
         checker.state.v = QuestChecker.State.Success;
         AddProgress();

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -60,5 +61,29 @@ public class QuestTests : GameTest
         Assert.Equal(new[] { "101", "103" }, Player.instance.quest.clearedQuests);
         Assert.Equal((10, 270), ((int)Player.instance.gem, (int)Player.instance.GetChampion("jx").gold));
         Assert.False(Program.Find("QuestPanel").activeSelf);
+    }
+
+    /// <summary>Quests 106 (visit_my) and 102 (tutorial) open: the visit is started and left, then the tutorial's clear
+    /// completes 102 alone.</summary>
+    [Fact]
+    public void ASceneQuestIsCompletedOnlyByItsOwnStage()
+    {
+        TitleTests.TitleToLobby();
+        Player.instance.AcquireGem(5);
+        Player.instance.GetChampion("jx").Purchase();
+        Player.instance.quest.FromSaveData(new JSONObject("{\"main quests\": [{\"id\": \"106\", \"progress\": 0}, {\"id\": \"102\", \"progress\": 0}], \"cleared quests\": []}"));
+        Run("call WorldMap.FloatQuestStage 106");
+        Run("wait 0.3");
+        Run("tap Stage_visit_my");
+        Run("wait 1");
+        Run("call PausePanel.Float_");
+        Run("tap Exit");
+        Run("wait 2");
+        Run("call WorldMap.FloatQuestStage 102");
+        Run("wait 0.3");
+        Run("tap Stage_tutorial");
+        Run("wait 1");
+        typeof(Field.Stage).GetMethod("Clear", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field.Stage.instance, null);
+        Assert.Equal(new[] { 0, 1 }, Player.instance.quest.mainQuests.Select(q => (int)q.progress).ToArray());
     }
 }
