@@ -86,11 +86,11 @@ public static class Translator
             var text = textSet[id];
 
             // A {$id} inside a text is replaced with that entry's text, in one pass over the keys.
-            var regex = new Regex(@"{\$(?<id>.*)}");
+            var regex = new Regex(@"{\$(?<id>.*?)}");
             foreach (Match m in regex.Matches(text))
             {
                 var matchId = m.Groups["id"].Value;
-                text = text.Replace(m.Value, textSet.Get(matchId));
+                text = text.Replace(m.Value, textSet.Get(matchId.ToLower()));
             }
 
             textSet[id] = text;

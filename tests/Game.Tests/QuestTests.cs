@@ -86,4 +86,11 @@ public class QuestTests : GameTest
         typeof(Field.Stage).GetMethod("Clear", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field.Stage.instance, null);
         Assert.Equal(new[] { 0, 1 }, Player.instance.quest.mainQuests.Select(q => (int)q.progress).ToArray());
     }
+
+    /// <summary>Quest 104's text names its tier and champion through their own entries, one written in capitals.</summary>
+    [Fact]
+    public void QuestTextsFillInTheEntriesTheyNameOnOneLine()
+    {
+        Assert.Equal("Clear a Bronze tier stage with Jinx.", Translator.GetText("quest_content_104"));
+    }
 }
