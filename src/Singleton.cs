@@ -17,8 +17,7 @@ public abstract class Singleton<T> where T : Singleton<T>, new()
     {
         get
         {
-            if (instance_ == null)
-                instance_ = new T();
+            CheckInstance();
             return instance_;
         }
     }
@@ -29,7 +28,7 @@ public abstract class Singleton<T> where T : Singleton<T>, new()
     /// </summary>
     protected static void CheckInstance()
     {
-        // Unlike the instance getter, this path also runs Initialize on the new object.
+        // The instance getter comes here too, so a new object always runs Initialize.
         if (instance_ == null)
         {
             instance_ = new T();
