@@ -31,6 +31,10 @@ public class InGameQuestPanel : StaticPrefab<InGameQuestPanel>
         {
             gameObject.SetActive(false);
         }
+        else
+        {
+            gameObject.SetActive(true);
+        }
         // The old quest's handler is removed before the new one is subscribed, so updates never
         // reach the panel twice.
         RemoveEvent();
