@@ -44,8 +44,8 @@ public class Credit : ISave
 
     public static bool CanParse(string str)
     {
-        // Matches anywhere in the string, so leading text passes, but Parse then splits on single
-        // spaces and expects the number first.
+        // Matches anywhere in the string, so leading text passes, but Parse then splits on white
+        // space and expects the number first.
         Regex reg = new Regex(@"\d+\s+(gem|gold|Gem|Gold)");
         return reg.IsMatch(str);
     }
@@ -57,9 +57,8 @@ public class Credit : ISave
             return null;
         }
 
-        // Two spaces between number and type leave an empty second entry and the dictionary lookup
-        // throws.
-        var splited = str.Trim().Split(' ');
+        // Any run of white space between number and type counts as one separator, as in CanParse.
+        var splited = str.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 
         var amount = splited[0].ToInt();
         var typeString = splited[1];
