@@ -50,7 +50,7 @@ public class ChampionCard : Product, ISave
             if(isCleared)
                 targetChampion.OnUpdateTier -= CheckClearFlag;
 
-            if(OnClear != null)
+            if(isCleared && OnClear != null)
                 OnClear();
         }
     }
