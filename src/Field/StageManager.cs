@@ -45,8 +45,8 @@ namespace Field
 
         static float startTime;
         /// <summary>
-        /// InitOnce sets this to true, so later scene loads skip run-wide setup and keep gold, gem,
-        /// start time and resurrections until a fresh StartStage or a game over resets it.
+        /// InitOnce sets this to true, so later scene loads skip run-wide setup and keep gold, gem
+        /// and resurrections until a fresh StartStage or a game over resets it.
         /// </summary>
         static bool isRetry = false;
 
@@ -156,6 +156,9 @@ namespace Field
                     GameOver();
             };
 
+            // The start time is reset for each attempt, so elapsedTime covers only the current
+            // try.
+            startTime = Time.unscaledTime;
             stage = CreateStage();
             stage.transform.position = Vector3.zero;
 

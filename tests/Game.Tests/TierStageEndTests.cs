@@ -79,22 +79,6 @@ public class TierStageEndTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("GO ANDROID STORE", 0));
     }
 
-    /// <summary>The run's time counts from its first tier: after Next, the exit reports the Bronze and the Silver time.</summary>
-    [Fact]
-    public void NextKeepsTheRunTime()
-    {
-        StartBronze();
-        float played = Player.instance.elapsedTime;
-        Run("wait 3");
-        ClearStage();
-        Run("call TierStageManager.NextStage");
-        Run("wait 1");
-        Run("call PausePanel.Float_");
-        Run("tap Exit");
-        Run("wait 2");
-        Assert.True(Player.instance.elapsedTime - played >= 5);
-    }
-
     static Champion Die()
     {
         var champion = StageManager.champion;
