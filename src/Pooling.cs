@@ -68,7 +68,7 @@ public class Pooling : AdvStaticComponent<Pooling>
     private T _GetPooledObject<T>(T prefab) where T : Component
     {
         // The pool must already exist for this prefab, so TryAddPrefab has to run first.
-        return (T)prefabToPool.Get((Component)prefab).GetPooledObject();
+        return (T)prefabToPool.Get(prefab).GetPooledObject();
     }
     #endregion
 
