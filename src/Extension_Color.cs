@@ -22,8 +22,7 @@ public static class Extension_Color
 
 	public static void Fade(this Graphic graphic, float a)
 	{
-		Color color = graphic.color.Alpha(a);
-		graphic.color = color;
+		graphic.color = graphic.color.Alpha(a);
 	}
 
 	public static Color Alpha(this Color color, float a)

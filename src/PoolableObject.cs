@@ -68,9 +68,8 @@ public class ObjectPool : MonoBehaviour
     public PoolableObject GetPooledObject(Vector3 position)
     {
         PoolableObject pooledObject = null;
-        foreach (var p in pooledObjects)
+        foreach (var pending in pooledObjects)
         {
-            var pending = p;
             if (pending.isActive == false)
             {
                 pooledObject = pending;
