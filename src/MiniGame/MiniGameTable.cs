@@ -18,7 +18,7 @@ namespace MiniGame
         /// <summary>
         /// Single throws if no entry or more than one entry has this id, so ids must be unique.
         /// </summary>
-        public static MiniGameData GetMiniGameDate(string id)
+        public static MiniGameData GetMiniGameData(string id)
         {
             return instance.datas.Single(d => d.id == id);
         }
