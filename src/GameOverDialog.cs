@@ -77,13 +77,13 @@ public class GameOverDialog : MonoBehaviour
             yield return new WaitForSeconds(goldDuring);
         }
 
-        var currentKill = 0;
+        var currentScore = 0;
         // The score counts up over goldDuring as well, and the wait after it makes the tier reveal
         // start only after the count finishes.
-        DOTween.To(() => currentKill, v =>
+        DOTween.To(() => currentScore, v =>
             {
-                currentKill = v;
-                scoreText.text = currentKill.ToString("D8");
+                currentScore = v;
+                scoreText.text = currentScore.ToString("D8");
             }, score, goldDuring);
         
         yield return new WaitForSeconds(goldDuring);

@@ -81,13 +81,13 @@ namespace MiniGame {
             countingText.Fade(0);
             countingText.transform.localScale = Vector3.one * countingTextScale;
             for (int i = count; 0 < i; i--) {
-                var ii = i;
+                var number = i;
                 countingText.SetInt(i);
                 Tweener tweener = countingText.DOFade(1, countingTime)
                 .OnStart(() => {
                     // The text is set again when each tween starts, because the loop has already
                     // left the last digit showing.
-                    countingText.SetInt(ii);
+                    countingText.SetInt(number);
                 }).OnComplete(() => {
                     countingText.Fade(0);
                 });
