@@ -29,7 +29,7 @@ public class TierBox : MonoBehaviour
     {
         this.champion = champion;
 
-        currentTierImage.sprite = SpriteStorage.GetTierIcon((Tier)champion.tier);
+        currentTierImage.sprite = SpriteStorage.GetTierIcon(champion.tier);
 
         // Image i stands for tier i+1; tiers up to the champion's tier are fully opaque, higher
         // ones dimmed to fadeOutValue.

@@ -41,7 +41,7 @@ public class UIElements : SerializedMonoBehaviour
 
     public T Get<T>(string id) where T : UIBehaviour
     {
-        return (T)(object)elements.Get(id);
+        return (T)elements.Get(id);
     }
 
     [Button]

@@ -57,7 +57,7 @@ public class UI_ChampionCard : MonoBehaviour
     private void UpdateAll()
     {
         UpdateName();
-        UpdateTier((Tier)champion.tier);
+        UpdateTier(champion.tier);
         UpdateThumbNail();
     }
 
