@@ -32,7 +32,7 @@ public class StoreTutorial : StaticComponent<StoreTutorial>
     /// </summary>
     public static State GetTutorial(string tutorialId)
     {
-        var state = PlayerPrefs.GetInt(tutorialId, 0);
+        var state = PlayerPrefs.GetInt(tutorialId, (int)State.Wait);
         return (State)state;
     }
 
@@ -42,7 +42,7 @@ public class StoreTutorial : StaticComponent<StoreTutorial>
         // A cleared tutorial is never moved back to Playing.
         if (state != State.Cleared)
         {
-            PlayerPrefs.SetInt(tutorialId, 1);
+            PlayerPrefs.SetInt(tutorialId, (int)State.Playing);
         }
         tryStartTutorial = true;
         // Without a live instance only the stored state changes; Initialize shows it later.
@@ -53,7 +53,7 @@ public class StoreTutorial : StaticComponent<StoreTutorial>
     }
     public static void ClearTutorial_(string tutorialId)
     {
-        PlayerPrefs.SetInt(tutorialId, 2);
+        PlayerPrefs.SetInt(tutorialId, (int)State.Cleared);
         if (instance != null)
         {
             instance.UpdateTutorial();
@@ -61,7 +61,7 @@ public class StoreTutorial : StaticComponent<StoreTutorial>
     }
     public void ClearTutorial(string tutorialId)
     {
-        PlayerPrefs.SetInt(tutorialId, 2);
+        PlayerPrefs.SetInt(tutorialId, (int)State.Cleared);
         UpdateTutorial();
     }
 
