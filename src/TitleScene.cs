@@ -55,7 +55,6 @@ public class TitleScene : MonoBehaviour
 
 	IEnumerator Starting()
     {
-        var originPriority = Application.backgroundLoadingPriority;
         var op = SceneManager.LoadSceneAsync("StoreScene");
         var player = Player.instance;
         // The progress bar mirrors the async load of the store scene each frame until it finishes.

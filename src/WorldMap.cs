@@ -151,7 +151,6 @@ public class WorldMap : StaticComponent<WorldMap> {
       stages.Add(tierStages[tier], condition);
     }
     foreach (var data in GetQuestStageDatas()) {
-      UIElements stage = questStages.Get(data.stageId);
       StageCondition condition = new StageCondition();
       condition.Start = () => {
         Field.QuestStageManager.StartQuestStage(data.stageId, new GenerateOption {
@@ -171,7 +170,6 @@ public class WorldMap : StaticComponent<WorldMap> {
       // A quest stage is never Locked. It is visible only while its quest is among the main
       // quests.
       condition.GetState = () => {
-        Player_Quest progress = AdvStaticComponent<Player>.instance.quest;
         if (condition.HasQuest()) return StageCondition.Stage.Playable;
         return StageCondition.Stage.Hide;
       };
