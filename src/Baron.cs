@@ -38,11 +38,10 @@ public class Baron : JungleMonster
     protected override void AI()
     {
         float distance = (this.target.transform.position - transform.position).sqrMagnitude;
-        // Despite the name, this is true when the target is inside legAttackDistance, which
-        // triggers the knockback.
-        bool far = distance < legAttackDistance * legAttackDistance;
+        // True when the target is inside legAttackDistance, which triggers the knockback.
+        bool near = distance < legAttackDistance * legAttackDistance;
 
-        if (far)
+        if (near)
             ActiveSkill(knockBack, null);
 
         if (ActiveSkill(skillC, null))

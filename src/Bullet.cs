@@ -109,13 +109,13 @@ public class Bullet : SerializedMonoBehaviour
 		if (useHitEffect) {
 			// A small random offset of up to 0.1 units on each axis keeps repeated hit effects
 			// from stacking exactly.
-			var i = UnityEngine.Random.Range (-0.1f, 0.1f);
-			var j = UnityEngine.Random.Range (-0.1f, 0.1f);
-			var variables = new Vector3 (i, j);
+			var offsetX = UnityEngine.Random.Range (-0.1f, 0.1f);
+			var offsetY = UnityEngine.Random.Range (-0.1f, 0.1f);
+			var offset = new Vector3 (offsetX, offsetY);
 
 			// hitEffect size control
 			var scale = (!useScale) ? (Vector2)transform.localScale : effectScale;
-			EffectAnimator.Play (hitEffectName, transform.position + variables, scale);
+			EffectAnimator.Play (hitEffectName, transform.position + offset, scale);
 		}
 
 		if (OnHit != null) {

@@ -125,7 +125,7 @@ public abstract class Champion : Character {
         return true;
     }
 
-    public void Charge(IHitableObject a) {
+    public void Charge(IHitableObject target) {
         for (int i = 0; i < skills.Length; i++) {
             skills[i].Charge();
         }
@@ -393,8 +393,8 @@ public abstract class Champion : Character {
         attacking.Clear();
         // Revival grants 3 seconds of invincibility under the same "dead" tag.
         Invinsible(true, "dead");
-        var a = new Action(() => Invinsible(false, "dead"));
-        StartCoroutine(Extension_Coroutine.After(a, 3.0F));
+        var endInvincibility = new Action(() => Invinsible(false, "dead"));
+        StartCoroutine(Extension_Coroutine.After(endInvincibility, 3.0F));
         ((ChampionAnimator)animator).Resurrection();
         // Respawns 6 units above the chosen ground collider and 0.64 to its right.
         transform.position = FindNearGround(deadPosition).transform.position + Vector3.up * 6 + Vector3.right * 0.64f;

@@ -39,7 +39,7 @@ public class Irelia : Champion
         atk2.Charge(Time.fixedDeltaTime);
     }
 
-    private void ChargeU(IHitableObject a) {
+    private void ChargeU(IHitableObject target) {
         skill_U.Charge();
     }
     public override bool SkillA(Skill.Option option, IHitableObject target = null) {

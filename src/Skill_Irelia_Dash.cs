@@ -29,10 +29,10 @@ public class Skill_Irelia_Dash : Skill
 		
 		// Option is copied before OnEnd is added, so only the dash calls hit.Active when it ends.
 		// The hit keeps the original callbacks, including the reset on kill.
-		var option2 = option;
-		option2.OnEnd += () => hit.Active(owner, option, target);
+		var dashOption = option;
+		dashOption.OnEnd += () => hit.Active(owner, option, target);
 
-		var result = dash.Active(owner, option2, target);
+		var result = dash.Active(owner, dashOption, target);
 
 		if(result)	
 		{

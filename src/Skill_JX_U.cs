@@ -37,7 +37,7 @@ public class Skill_JX_U : Skill_Shoot
 	private void OnDestroyBullet()
 	{
 		Invoke("StopLoopSound", 0.3f);
-		Action a = () => {
+		Action restore = () => {
 			ProCamera2DShake.Instance.Shake("Explosion(Large)");
 
 			ProCamera2D.Instance.CameraTargets[0].TargetTransform = originCamTarget;
@@ -53,6 +53,6 @@ public class Skill_JX_U : Skill_Shoot
 
 		// The camera restore, the unlock and the end of invincibility wait 0.4s, letting the
 		// explosion shake play while the camera is still on the impact point.
-		StartCoroutine(a.After(0.4f));
+		StartCoroutine(restore.After(0.4f));
 	}
 }

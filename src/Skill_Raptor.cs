@@ -44,8 +44,8 @@ public class Skill_Raptor : Skill
 
 		animator.SetTrigger("Attack");
 
-		var src = Time.time;
-		var dst = Time.time + flyingTime;
+		var startTime = Time.time;
+		var endTime = Time.time + flyingTime;
 		// Only horizontal movement is kept, so the dash stays on the owner's ground height.
 		var dir = (Vector3)(target.GetPosition() - owner.GetPosition());
 		dir.y = 0;
@@ -56,7 +56,7 @@ public class Skill_Raptor : Skill
 			dir = -dir;
 		
 
-		while (Time.time < dst)
+		while (Time.time < endTime)
 		{
 			// Speed is distance divided by time, so flyingDistance is covered over flyingTime.
 			var delta = flyingDistance / flyingTime * Time.deltaTime;

@@ -49,17 +49,17 @@ public class Skill_Red_Laser : Skill
 			var leftDir = left.position - transform.position;
 			var rightDir = right.position - transform.position;
 			var mask = (LayerMask)GetLayerMask();
-			var hit1 = Physics2D.Raycast(transform.position, leftDir, leftDir.magnitude, mask);
-			var hit2 = Physics2D.Raycast(transform.position, rightDir, rightDir.magnitude, mask);
+			var leftHit = Physics2D.Raycast(transform.position, leftDir, leftDir.magnitude, mask);
+			var rightHit = Physics2D.Raycast(transform.position, rightDir, rightDir.magnitude, mask);
 
-			if (hit1)
+			if (leftHit)
 			{
 				// A particle moves to the hit point. When nothing is hit, it stays where it was.
-				leftParticle.transform.position = hit1.point;
+				leftParticle.transform.position = leftHit.point;
 			}
-			if (hit2)
+			if (rightHit)
 			{
-				rightParticle.transform.position = hit2.point;
+				rightParticle.transform.position = rightHit.point;
 			}
 
 			yield return new WaitForEndOfFrame();

@@ -30,8 +30,8 @@ public class Skill_Red_Meteor2 : Skill
     private void OnEnable()
     {
         // Fire areas stay hidden until Shooting shows them.
-        foreach (var x in fireAreas)
-            x.gameObject.SetActive(false);
+        foreach (var fireArea in fireAreas)
+            fireArea.gameObject.SetActive(false);
         
     }
     protected override void Active(Attack attack, IHitableObject target)
@@ -44,8 +44,8 @@ public class Skill_Red_Meteor2 : Skill
     }
     private IEnumerator Shooting(Attack attack, TargetTags targetTags)
     {
-        foreach (var x in fireAreas)
-            x.gameObject.SetActive(true);
+        foreach (var fireArea in fireAreas)
+            fireArea.gameObject.SetActive(true);
 
         yield return new WaitForSeconds(castDelay);
         for(var i = 0; i < shootCount; i++)
@@ -61,7 +61,7 @@ public class Skill_Red_Meteor2 : Skill
         right.Stop();
         ForceEnd();
 
-        foreach (var x in fireAreas)
-            x.gameObject.SetActive(false);
+        foreach (var fireArea in fireAreas)
+            fireArea.gameObject.SetActive(false);
     }
 }
