@@ -149,7 +149,7 @@ public class Buff
 	{
 		if (hasDefaultName) {
 			// Default-named ids must contain '_', as in "type_tier". Otherwise key[1] throws.
-			var key = id.ToString ().Split ('_');
+			var key = id.Split ('_');
 			var type = key [0];
 			var tier = key [1];
 			return Translator.GetText (type) + " " + tier.ToUpper ();

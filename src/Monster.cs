@@ -277,7 +277,7 @@ public class Monster : Character
             {
                 // coinBombCount needs an entry for every tier that can be current, or the lookup
                 // throws.
-                Field.CoinBomb.GenerateCoin((Vector3)GetPosition(), coinBombCount[Field.StageManager.tier], 5f);
+                Field.CoinBomb.GenerateCoin(GetPosition(), coinBombCount[Field.StageManager.tier], 5f);
                 // Run through Coroutiner because this object is deactivated just below, which
                 // would stop its own coroutines.
                 Coroutiner.Start(CoinGenerating(6));

@@ -28,7 +28,7 @@ public class Skill_JX_U : Skill_Shoot
 		ProCamera2D.Instance.CameraTargets[0].TargetOffset.x = 0;
 
 		((Champion)owner).Lock();
-		((Champion)owner).Invinsible(true, this);
+		owner.Invinsible(true, this);
 
 		activing.Add(this);
 		shootedBullet.OnDestroy += OnDestroyBullet;

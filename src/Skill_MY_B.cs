@@ -57,7 +57,7 @@ public class Skill_MY_B : Skill
 	{
 		activing.Add(this);
 		((Champion)owner).Hold(true);
-		((Champion)owner).animator.Disable();
+		owner.animator.Disable();
 		owner.Invinsible(true, this);
 		body.gameObject.SetActive(true);
 
@@ -93,7 +93,7 @@ public class Skill_MY_B : Skill
 		}
 
 		body.gameObject.SetActive(false);
-		((Champion)owner).animator.Enable();
+		owner.animator.Enable();
 		((Champion)owner).Hold(false);
 		activing.Remove(this);
 		hitedTargets.Clear();

@@ -48,7 +48,7 @@ public class Skill_Red_Laser : Skill
 			// endpoint.
 			var leftDir = left.position - transform.position;
 			var rightDir = right.position - transform.position;
-			var mask = (LayerMask)GetLayerMask();
+			var mask = GetLayerMask();
 			var leftHit = Physics2D.Raycast(transform.position, leftDir, leftDir.magnitude, mask);
 			var rightHit = Physics2D.Raycast(transform.position, rightDir, rightDir.magnitude, mask);
 
