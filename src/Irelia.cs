@@ -48,8 +48,7 @@ public class Irelia : Champion
         if (ultimating) {
             if (!sight.hasTarget) return false;
             option.OnHit += ChargeU;
-            var result = ActiveSkill(atk2, option, sight.nearest);
-            return result;
+            return ActiveSkill(atk2, option, sight.nearest);
         }
         return base.SkillA(option, target);
     }

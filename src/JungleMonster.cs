@@ -21,11 +21,8 @@ public abstract class JungleMonster : Character
     public static JungleMonster boss { get; private set; } // 기본보스
     public static JungleMonster Generate(string bossId)
     {
-        Tier tier = Field.Stage.tier;
         JungleMonster prefab = MonsterTable.GetBossPrefab(bossId);
-        JungleMonster monster = Instantiate(prefab);
-
-        return monster;
+        return Instantiate(prefab);
     }
 
     protected virtual void AI()

@@ -70,9 +70,7 @@ public class Monster : Character
     {
         var monster = Load(monsterId);
 
-        var pooledObject = Pooling.GetPooledObject(monster);
-
-        return pooledObject;
+        return Pooling.GetPooledObject(monster);
     }
 
     /// <summary>

@@ -149,7 +149,6 @@ public class Shooter : SerializedMonoBehaviour
 
     private Bullet GetIdleBullet()
     {
-        var bullet = Pooling.GetPooledObject(bulletPrefab);
-        return bullet;
+        return Pooling.GetPooledObject(bulletPrefab);
     }
 }

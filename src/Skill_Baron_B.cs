@@ -100,7 +100,6 @@ public class Skill_Baron_B : Skill
     void OnDrawGizmosSelected()
     {
         var range = 3f;
-        var PI = 3.14f;
         
         var angle = srcAngle;
 
