@@ -64,7 +64,7 @@ public abstract class Champion : Character {
     [SerializeField]
     private Dictionary<string, CharacterAnimator> skins = new Dictionary<string, CharacterAnimator>();
 
-    [SerializeField] private System.Boolean useUltimateAnimation = true;
+    [SerializeField] private bool useUltimateAnimation = true;
 
 
     bool isLocked = false;
