@@ -39,7 +39,7 @@ public class Irelia : Champion
         atk2.Charge(Time.fixedDeltaTime);
     }
 
-    private void ChargeU(IHitableObject a) {
+    private void ChargeU(IHitableObject target) {
         skill_U.Charge();
     }
     public override bool SkillA(Skill.Option option, IHitableObject target = null) {
@@ -48,8 +48,7 @@ public class Irelia : Champion
         if (ultimating) {
             if (!sight.hasTarget) return false;
             option.OnHit += ChargeU;
-            var result = ActiveSkill(atk2, option, sight.nearest);
-            return result;
+            return ActiveSkill(atk2, option, sight.nearest);
         }
         return base.SkillA(option, target);
     }
