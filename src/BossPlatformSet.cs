@@ -61,10 +61,10 @@ public class BossPlatformSet : PlatformSet
         {
             // Two gems are spawned 0.1 s apart, each flying from the boss to the hero's position
             // as it is at spawn time, over 1 second.
-            Gem coin = Instantiate(ItemTable.GetGem());
-            coin.transform.position = boss.GetPosition();
+            Gem gem = Instantiate(ItemTable.GetGem());
+            gem.transform.position = boss.GetPosition();
 
-            DOTween.To(() => coin.transform.position, v => coin.transform.position = v,
+            DOTween.To(() => gem.transform.position, v => gem.transform.position = v,
                 StageManager.champion.GetPosition(), 1.0f);
             yield return new WaitForSeconds(0.1f);
         }

@@ -104,10 +104,10 @@ public class JunglePlatformSet : PlatformSet
             float y = UnityEngine.Random.Range(-1, 1);
             gem.transform.position = boss.GetPosition() + new Vector2(x, y + 3);
         }
-        var portion = Instantiate(ItemTable.GetPosion());
+        var potion = Instantiate(ItemTable.GetPosion());
         float x2 = UnityEngine.Random.Range(-1, 1);
         float y2 = UnityEngine.Random.Range(-1, 1);
-        portion.transform.position = boss.GetPosition() + new Vector2(x2, y2 + 3);
+        potion.transform.position = boss.GetPosition() + new Vector2(x2, y2 + 3);
         // The return portal appears only after the boss is dead and the drops have been placed.
         goStage.gameObject.SetActive(true);
         OnClear?.Invoke();

@@ -29,12 +29,12 @@ namespace Field
                 return;
 
             var dist = transform.position - collision.transform.position;
-            float angle;
-            angle = dist.x;
+            float offsetX;
+            offsetX = dist.x;
 
             // Leans away from the collider: a collider on the right gives a negative angle.
             var rotationAngle = Random.Range(minAngle, maxAngle);
-            if (angle < 0)
+            if (offsetX < 0)
                 rotationAngle = -rotationAngle;
 
             moving = DOTween.Sequence();

@@ -213,8 +213,8 @@ namespace Field
 
             // With 9.1 and a 0.5 second tween, coins fly up to 9.1 units on each axis from the
             // boss.
-            float rand = 9.1f; // 지면을 뚫고 생성되지 않도록 거리 조절
-            float delay = 0.5f;
+            float range = 9.1f; // 지면을 뚫고 생성되지 않도록 거리 조절
+            float duration = 0.5f;
             int tryCountLimit = 1000; // 비현실적이지만 무한 루프가 발생되었을 때를 방지하기 위해 체크
 
             // A sample whose line from the boss hits BlockingGround is redrawn, but once 1000
@@ -223,7 +223,7 @@ namespace Field
             {
                 --tryCountLimit;
                 Vector3 originPos = boss.GetPosition();
-                Vector3 endPos = originPos + new Vector3(Random.Range(-rand, rand), Random.Range(-rand, rand), 0.5f);
+                Vector3 endPos = originPos + new Vector3(Random.Range(-range, range), Random.Range(-range, range), 0.5f);
 
                 // 제대로 생성되는 중심 지점인지 체크
                 var ray = Physics2D.Linecast(originPos, endPos, Layer.BlockingGround);
@@ -237,7 +237,7 @@ namespace Field
                 AudioManager.PlaySound("coin2");
                 var coin = FloatingObject.Generate(FloatingObject.Type.Coin);
                 coin.transform.position = originPos;
-                coin.transform.DOMove(endPos, delay);
+                coin.transform.DOMove(endPos, duration);
             }
         }
     }

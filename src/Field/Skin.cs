@@ -98,10 +98,10 @@ namespace Field {
         }
 
         public Sprite GetCellSprite(Cell.Type type, string id) {
-            var front = default(Sprite[,]);
-            if(type == Cell.Type.Back) front = backCells;
-            if(type == Cell.Type.Front) front = frontCells;
-            return GetCell(front, id);
+            var cells = default(Sprite[,]);
+            if(type == Cell.Type.Back) cells = backCells;
+            if(type == Cell.Type.Front) cells = frontCells;
+            return GetCell(cells, id);
         }
 
         /// <summary>
