@@ -22,14 +22,14 @@ public class LegacyFieldConverter : SerializedMonoBehaviour
     private Dictionary<string, string> monsterConvert;
 
     [Button]
-    public void Convert(PlatformSet __target)
+    public void Convert(PlatformSet target)
     {
-        PlatformSet instance = Instantiate(__target);
+        PlatformSet instance = Instantiate(target);
 
-        if (__target.name.Contains("Platform Set"))
+        if (target.name.Contains("Platform Set"))
         {
             // "Platform Set 7" becomes "Cell Group (7)", the name GetTierStageCellGroup loads.
-            instance.name = $"Cell Group ({__target.name.SplitTrim("Platform Set ")[1]})";
+            instance.name = $"Cell Group ({target.name.SplitTrim("Platform Set ")[1]})";
         }
 
         // 지상 관련
@@ -191,7 +191,7 @@ public class LegacyFieldConverter : SerializedMonoBehaviour
             DestroyImmediate(spawner.gameObject);
         }
 
-        Action<string, string, Vector3, Action<GameObject>> Convert =
+        Action<string, string, Vector3, Action<GameObject>> convertDecorator =
             (string src, string dst, Vector3 dir, Action<GameObject> act) =>
         {
             // Scans again because the earlier steps destroyed renderers.
@@ -217,28 +217,28 @@ public class LegacyFieldConverter : SerializedMonoBehaviour
         };
 
         // 장식물 돌아보기
-        Convert("tree", "tree", Vector3.down * 2.6f, null);
-        Convert("Tree", "tree", Vector3.down * 2.6f, null);
-        Convert("stone", "stone", Vector3.down * 2f, null);
-        Convert("Stone", "stone", Vector3.down * 2f, null);
-        Convert("glass", "glass", Vector3.zero, null);
-        Convert("Glass", "glass", Vector3.zero, null);
-        Convert("Bush", "bush", Vector3.zero, (GameObject g) =>
+        convertDecorator("tree", "tree", Vector3.down * 2.6f, null);
+        convertDecorator("Tree", "tree", Vector3.down * 2.6f, null);
+        convertDecorator("stone", "stone", Vector3.down * 2f, null);
+        convertDecorator("Stone", "stone", Vector3.down * 2f, null);
+        convertDecorator("glass", "glass", Vector3.zero, null);
+        convertDecorator("Glass", "glass", Vector3.zero, null);
+        convertDecorator("Bush", "bush", Vector3.zero, (GameObject g) =>
         {
             DestroyImmediate(g.GetComponent<Bush>());
         });
 
-        __target.gameObject.SetActive(false);
+        target.gameObject.SetActive(false);
         GameObject go = instance.gameObject;
         // Removes only the PlatformSet component; its GameObject is kept and given a cell group
         // component below.
         DestroyImmediate(instance);
 
-        if (__target is JunglePlatformSet)
+        if (target is JunglePlatformSet)
         {
             go.AddComponent<Field.CellGroup_Jungle>();
         }
-        else if (__target is BossPlatformSet)
+        else if (target is BossPlatformSet)
         {
             go.AddComponent<Field.CellGroup_Boss>();
         }

@@ -33,12 +33,12 @@ public class LevelDrawer : SerializedMonoBehaviour
   void InvalidatedCheck()
   {
     var set = new HashSet<PlatformSet>();
-    foreach (var list in FindObjectsOfType<PlatformSet>())
-      foreach (Transform t1 in list.transform)
+    foreach (var platformSet in FindObjectsOfType<PlatformSet>())
+      foreach (Transform t1 in platformSet.transform)
         if (t1.name.ToLower().Contains("near"))
           foreach (Transform t2 in t1)
             if (t2.name.ToLower().Contains("far"))
-              set.Add(list);
+              set.Add(platformSet);
 
     var strings = set
               .Select(s => s.name);

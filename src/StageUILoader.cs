@@ -32,10 +32,10 @@ public class StageUILoader : MonoBehaviour
     {
         foreach (var t in targets)
         {
-            var d_c = t.GetComponent<Graphic>();
-            if (d_c != null)
+            var graphic = t.GetComponent<Graphic>();
+            if (graphic != null)
             {
-                d_c.Fade(1f);
+                graphic.Fade(1f);
             }
             var cg = t.GetComponent<CanvasGroup>();
             if (cg != null)

@@ -15,10 +15,10 @@ namespace Field
 
             // Every CellGroup under the stage is initialized and shown once, after the base stage
             // setup has bound the champion and camera.
-            foreach (var belt in GetComponentsInChildren<CellGroup>())
+            foreach (var cellGroup in GetComponentsInChildren<CellGroup>())
             {
-                belt.Initialize();
-                belt.See();
+                cellGroup.Initialize();
+                cellGroup.See();
             }
         }
 

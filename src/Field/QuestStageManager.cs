@@ -27,8 +27,8 @@ namespace Field
 
             // The option is looked up twice; resCount and mapSkin both come from the same stage
             // id.
-            var oneshot = StageTable.GetQuestStageOption(stageId);
-            resCount = oneshot.resCount;
+            var stageOption = StageTable.GetQuestStageOption(stageId);
+            resCount = stageOption.resCount;
             var skin = StageTable.GetQuestStageOption(stageId).mapSkin;
 
             StartStage("Quest Stage", option, skin, resCount);

@@ -72,13 +72,13 @@ namespace Field
 			{
 				// Each pick excludes the last one or two ids, so no middle id repeats within three
 				// in a row; with one element so far only the start is checked.
-				int currrent = cellGroupPrefabs.Count;
+				int current = cellGroupPrefabs.Count;
 				string nextId =
 					pattern.middleIds
 					.Where(
 						 (string id) =>
-						 id != cellGroupPrefabs[currrent - 1].id &&
-						 (cellGroupPrefabs.Count == 1 || id != cellGroupPrefabs[currrent - 2].id)
+						 id != cellGroupPrefabs[current - 1].id &&
+						 (cellGroupPrefabs.Count == 1 || id != cellGroupPrefabs[current - 2].id)
 					)
 					.Random();
 				cellGroupPrefabs.Add(StageTable.GetTierStageCellGroup(nextId));
