@@ -73,27 +73,27 @@ public class LevelDrawer : SerializedMonoBehaviour
   [ShowIf(nameof(drawType), DrawType.Near)]
   [TableMatrix(SquareCells = true)]
   [SerializeField]
-  private GameObject[,] nearPrefabs = new GameObject[8, 3];
+  private GameObject[,] nearPrefabs = new GameObject[width, height];
   private Dictionary<KeyCode, GameObject> keyToNearPrefab;
 
   [HideIf(nameof(pressTab))]
   [ShowIf(nameof(drawType), DrawType.Far)]
   [TableMatrix(SquareCells = true)]
   [SerializeField]
-  private GameObject[,] farPrefabs = new GameObject[8, 3];
+  private GameObject[,] farPrefabs = new GameObject[width, height];
   private Dictionary<KeyCode, GameObject> keyToFarPrefab;
 
   [HideIf(nameof(pressTab))]
   [ShowIf(nameof(drawType), DrawType.Object)]
   [TableMatrix(SquareCells = true)]
   [SerializeField]
-  private GameObject[,] objectPrefabs = new GameObject[8, 3];
+  private GameObject[,] objectPrefabs = new GameObject[width, height];
   private Dictionary<KeyCode, GameObject> keyToObjectPrefab;
   [HideIf(nameof(pressTab))]
   [ShowIf(nameof(drawType), DrawType.Spawner)]
   [TableMatrix(SquareCells = true)]
   [SerializeField]
-  private GameObject[,] spawnerPrefabs = new GameObject[8, 3];
+  private GameObject[,] spawnerPrefabs = new GameObject[width, height];
   private Dictionary<KeyCode, GameObject> keyToSpawnerPrefab;
 
   [OnValueChanged(nameof(OnUpdateDrawType))]
@@ -110,7 +110,7 @@ public class LevelDrawer : SerializedMonoBehaviour
   [ShowIf(nameof(pressTab))]
   [TableMatrix(SquareCells = true)]
   [SerializeField]
-  private KeyCode[,] keys = new KeyCode[8, 3];
+  private KeyCode[,] keys = new KeyCode[width, height];
 
   private Stack<GameObject> stack = null;
 
