@@ -38,9 +38,7 @@ public class ItemSpawner : MonoBehaviour
         {
             GameObjectPoolingSystem.TryAddPrefab<Item>(prefab, 10);
         }
-        var obj = GameObjectPoolingSystem.GetPooledObject(prefab);
-
-        return obj;
+        return GameObjectPoolingSystem.GetPooledObject(prefab);
     }
 
     public Type GetItemType()

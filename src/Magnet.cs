@@ -90,7 +90,6 @@ public class Magnet : MonoBehaviour
                 continue;
             }
             var pos = (transform.position - item.transform.position);
-            var dist = pos.magnitude;
             // Distance is ignored: each step moves force * deltaTime units, e.g. force 10 at 0.02
             // s is 0.2 units.
             pos = pos.normalized * force * Time.deltaTime;

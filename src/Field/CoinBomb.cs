@@ -31,12 +31,10 @@ namespace Field
                 if (limit < 0)
                     break;
                 limit--;
-                var dst1 = position;
-
-                var dst = dst1 + new Vector3(Random.Range(-range, range), Random.Range(-range, range), 0.5f);
+                var dst = position + new Vector3(Random.Range(-range, range), Random.Range(-range, range), 0.5f);
                 // A target behind BlockingGround is skipped and retried, so coins don't fly into
                 // walls.
-                var ray = Physics2D.Linecast(dst1, dst, Layer.BlockingGround);
+                var ray = Physics2D.Linecast(position, dst, Layer.BlockingGround);
 
                 if (ray)
                 {
@@ -47,7 +45,7 @@ namespace Field
                 AudioManager.PlaySound("coin2");
                 var coin = FloatingObject.Generate(FloatingObject.Type.Coin);
                 // Coins spawn at the centre and tween outward over speed seconds.
-                coin.transform.position = dst1;
+                coin.transform.position = position;
                 coin.transform.DOMove(dst, speed);
             }
         }

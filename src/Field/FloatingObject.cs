@@ -65,7 +65,7 @@ namespace Field {
             if(type == Type.Coin) champion.AcquireCoin();
             if(type == Type.Gem) champion.AcquireGem();
             // A potion heals value times max HP, truncated. For example, 0.3 and 250 gives 75.
-            if(type == Type.Potion) champion.Heal((int) ((int) champion.maxHp * value));
+            if(type == Type.Potion) champion.Heal((int) (champion.maxHp * value));
         }
 
         public void Acquired() {

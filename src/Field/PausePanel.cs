@@ -49,7 +49,7 @@ namespace Field
 		public static void Load()
 		{
 			const string namae = "Field.UI.PausePanel";
-			var panel = CacheObjectManager.LoadAsStatic<PausePanel>(namae);
+			CacheObjectManager.LoadAsStatic<PausePanel>(namae);
 		}
 
 		public void Float_()
