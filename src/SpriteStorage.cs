@@ -186,9 +186,9 @@ public class SpriteStorage : SingletonScriptableObject<SpriteStorage>
     public static Sprite GetRandomBush()
     {
         // Every call picks a random sprite from the cached bush set.
-        var bushs = instance.mapObjectPath + "/oj_sr_bush";
+        var path = instance.mapObjectPath + "/oj_sr_bush";
 
-        var sprites = LoadSprites(bushs);
+        var sprites = LoadSprites(path);
 
         return sprites.Random();
     }
@@ -206,8 +206,8 @@ public class SpriteStorage : SingletonScriptableObject<SpriteStorage>
     /// <param name="monsterId">몬스터 ID</param>
     public static Sprite GetMonsterThumbNail(string monsterId)
     {
-        var folder = instance.character + "/ui_face_" + monsterId;
-        return LoadSprite(folder);
+        var path = instance.character + "/ui_face_" + monsterId;
+        return LoadSprite(path);
     }
 
     public static Sprite GetStoreItem(string itemId)
@@ -262,9 +262,9 @@ public class SpriteStorage : SingletonScriptableObject<SpriteStorage>
             return GetMonster(instance.largeMonsters[id].Item1);
         }
 
-        var parentName = string.Format("{0}", instance.character);
+        var path = string.Format("{0}", instance.character);
 
-        return LoadSubSprite(parentName, "ui_monsterThumbnail", string.Format("{0}", id));
+        return LoadSubSprite(path, "ui_monsterThumbnail", string.Format("{0}", id));
     }
 
     public static float GetLargeMonsterSize(string id)
