@@ -125,7 +125,7 @@ public class ChampionCard : Product, ISave
 
         // Conditions are built once every champion exists, since each looks another champion up by
         // id.
-        player.OnInitializeChampions += InitializePurchaeConditions;
+        player.OnInitializeChampions += InitializePurchaseConditions;
 
         if(data.isDefaultChampion)
             isPurchased = true;
@@ -197,14 +197,14 @@ public class ChampionCard : Product, ISave
     public bool CanStart(Tier tier) { return tier == Tier.Bronze || tier <= this.tier; }
     
     public IEnumerable<Buff> GetSkinBuffs() { return skins.Where(skin=>skin.hasBuff && skin.isPurchased).Select(skin=>skin.buff); }
-    private void InitializePurchaeConditions()
+    private void InitializePurchaseConditions()
     {
         purchaseConditions = new List<PurchaseCondition>();
         foreach(var conditionData in data.purchaseConditions)
         {
             purchaseConditions.Add(new PurchaseCondition(player, conditionData));
         }
-        player.OnInitializeChampions -= InitializePurchaeConditions;
+        player.OnInitializeChampions -= InitializePurchaseConditions;
     }
     public override Credit GetPrice()
     {

@@ -70,7 +70,7 @@ public class Player : AdvSingletonComponent<Player>, ISave {
 
 		private DateTime canAdGoldTime;
 
-		int adGoldCooltime => PlayerOption.adGoldCoomtile;
+		int adGoldCooltime => PlayerOption.adGoldCooltime;
 
 		private DateTime canAdGemTime;
 

@@ -23,9 +23,9 @@ public class PlayerOption : SingletonScriptableObject<PlayerOption>
     #region Static
     public static int adGemCooltime => instance.m_adGemCooltime;
     /// <summary>
-    /// Exposes the gold ad cooldown; Player reads it under this name.
+    /// Exposes the gold ad cooldown.
     /// </summary>
-    public static int adGoldCoomtile => instance.m_adGoldCooltime;
+    public static int adGoldCooltime => instance.m_adGoldCooltime;
 
     public static int ticketRecyclePeriod => instance.m_ticketRecyclePeriod;
 

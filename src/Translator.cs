@@ -30,7 +30,7 @@ public static class Translator
 
         if (!languages.Contains(language))
             language = "English";
-        SelectLangauge(language);
+        SelectLanguage(language);
     }
 
     public static string GetText(string id)
@@ -57,12 +57,12 @@ public static class Translator
         if (Translator.language == language)
             return;
 
-        SelectLangauge(language);
+        SelectLanguage(language);
         // Reloading the title scene makes screens rebuild with the new texts.
         SceneManager.LoadScene("TitleScene");
     }
 
-    private static void SelectLangauge(string language)
+    private static void SelectLanguage(string language)
     {
         var path = string.Format("{0}/Translate/Translate_{1}.txt", Application.streamingAssetsPath, language);
         var www = new WWW(path);

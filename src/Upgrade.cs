@@ -37,7 +37,7 @@ public class Upgrade : Product, ISave
 	public override bool CanPurchased() => !IsMaxLevel() && IsUnlocked() && owner.CanUpgrade( this );
 
 	public bool IsUnlocked() => GetUnlockTier() <= owner.tier;
-	public Tier GetUnlockTier() => UpgradeTable.GetUnLocktier( id );
+	public Tier GetUnlockTier() => UpgradeTable.GetUnlockTier( id );
 	public float GetValue() => UpgradeTable.GetUpgradeValue( id, level );
 	public int GetMaxLevel() => UpgradeTable.GetUpgradeMaxLevel( id );
 	/// <summary>

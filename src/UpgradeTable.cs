@@ -36,7 +36,7 @@ public class UpgradeTable : SingletonScriptableObject<UpgradeTable>
         return instance.upgradeDatas.Select(u => u.id);
     }
 
-    public static Tier GetUnLocktier(string upgradeId)
+    public static Tier GetUnlockTier(string upgradeId)
     {
         return GetUpgradeData(upgradeId).unlockTier;
     }
