@@ -207,8 +207,8 @@ public class Player : AdvSingletonComponent<Player>, ISave {
 			int elapsedMinute = (int) ( elapsedTime / 60 );
 
 			//reduction
-			int sec = elapsedMinute % 10;
-			elapsedMinute -= sec;
+			int extraMinutes = elapsedMinute % 10;
+			elapsedMinute -= extraMinutes;
 
 			return elapsedMinute;
 		}
@@ -257,9 +257,9 @@ public class Player : AdvSingletonComponent<Player>, ISave {
 		{
 			// SingleOrDefault throws if two cards share an id; a missing id throws here instead of
 			// returning null.
-			var cardData = champions.Where( c => c.id == id ).SingleOrDefault();
-			if( cardData == null ) throw new Exception( "Can't Find Champion Card " + id );
-			return cardData;
+			var card = champions.Where( c => c.id == id ).SingleOrDefault();
+			if( card == null ) throw new Exception( "Can't Find Champion Card " + id );
+			return card;
 		}
 
 		public void AcquireGold(string championId, int gold)

@@ -57,8 +57,8 @@ public class Player_MiniGame : ISave {
         ticket.v = maxTicket;
 
         miniGameInfos = new List<MiniGameInfo>();
-        foreach(var music in MiniGame.MiniGameTable.GetDatas()) {
-            miniGameInfos.Add(new MiniGameInfo(music));
+        foreach(var data in MiniGame.MiniGameTable.GetDatas()) {
+            miniGameInfos.Add(new MiniGameInfo(data));
         }
     }
 

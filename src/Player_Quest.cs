@@ -138,9 +138,9 @@ public class Player_Quest : ISave
 		}
 		saveData["main quests"] = main;
 		saveData["cleared quests"] = JSONObject.arr;
-		foreach( var quest in clearedQuests )
+		foreach( var questId in clearedQuests )
 		{
-			saveData["cleared quests"].Add( quest );
+			saveData["cleared quests"].Add( questId );
 		}
 
 		return saveData;

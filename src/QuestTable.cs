@@ -121,19 +121,19 @@ public class QuestTable : SingletonScriptableObject<QuestTable>
 
         for (int i = 0; i < json.list.Count; i++)
         {
-            var someJson = json[i];
+            var row = json[i];
 
             var data = new QuestData
             {
                 index = i,
-                id = someJson[0].str,
-                nids = string.IsNullOrEmpty(someJson[1].str) ? new string[0] : someJson[1].str.SplitTrim(","),
-                champion = someJson[2].str.ToLower(),
-                type = someJson[3].str.ToLower(),
-                value = someJson[4].str.ToLower(),
-                reward = someJson[5].str.ToLower(),
-                _tierLimit = someJson[6].str.ToLower(),
-                pids = string.IsNullOrEmpty(someJson[7].str) ? null : someJson[7].str.Split(',').Select(s => s.Trim()).ToArray(),
+                id = row[0].str,
+                nids = string.IsNullOrEmpty(row[1].str) ? new string[0] : row[1].str.SplitTrim(","),
+                champion = row[2].str.ToLower(),
+                type = row[3].str.ToLower(),
+                value = row[4].str.ToLower(),
+                reward = row[5].str.ToLower(),
+                _tierLimit = row[6].str.ToLower(),
+                pids = string.IsNullOrEmpty(row[7].str) ? null : row[7].str.Split(',').Select(s => s.Trim()).ToArray(),
             };
 
             // Invalid rows are only logged and still added, so a bad row fails later when its

@@ -8,9 +8,9 @@ public class Quest_Champion : Quest
     public Quest_Champion(QuestTable.QuestData data) : base(data, 1)
     {
         AddConditionParam("champion id", data.champion);
-        var working = Player.instance.GetChampion(championId);
+        var champion = Player.instance.GetChampion(championId);
         // A champion already bought counts as done immediately.
-        if(working.isPurchased)
+        if(champion.isPurchased)
             progress.Initialize(1);
         Player.instance.GetChampion(championId).OnPurchased += AddProgress;
     }

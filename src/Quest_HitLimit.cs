@@ -27,15 +27,15 @@ public class Quest_HitLimit : Quest
             return;
         if (option.championId != championId)
             return;
-        var thisCheckr = StartQuestChecker(0, hitLimit);
+        var runChecker = StartQuestChecker(0, hitLimit);
         var champion = StageManager.champion;
         champion.OnDamaged += () =>
         {
-            thisCheckr.AddProgress();
+            runChecker.AddProgress();
             // Reaching the hit limit fails the run; the checker never counts past max.
-            if (thisCheckr.current == thisCheckr.max)
+            if (runChecker.current == runChecker.max)
             {
-                thisCheckr.state.v = QuestChecker.State.Fail;
+                runChecker.state.v = QuestChecker.State.Fail;
             }
         };
         TierStageManager.OnEndTierStage += OnEndTierStage;

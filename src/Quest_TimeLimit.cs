@@ -42,7 +42,7 @@ public class Quest_TimeLimit : Quest
         StartQuestChecker(0, 1);
         TierStageManager.OnEndTierStage += OnEndTierStage;
     }
-    private void OnEndTierStage(Stage.GenerateOption option, int tierStage)
+    private void OnEndTierStage(Stage.GenerateOption option, int score)
     {
         // A failed run keeps the end handler subscribed until the next stage starts.
         if (checker.state == QuestChecker.State.Fail)

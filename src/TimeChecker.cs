@@ -64,8 +64,8 @@ public class TimeCheckerUI : MonoBehaviour
 
     public static TimeCheckerUI Float(TimeChecker checker)
     {
-        var Object = Resources.Load<TimeCheckerUI>("TimeCheckerUI");
-        var instance = Instantiate(Object);
+        var prefab = Resources.Load<TimeCheckerUI>("TimeCheckerUI");
+        var instance = Instantiate(prefab);
         instance._Float(checker);
         return instance;
     }
