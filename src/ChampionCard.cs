@@ -135,7 +135,7 @@ public class ChampionCard : Product, ISave
             isPurchased = true;
             // Buying sets the tier to Bronze and spends gems at the current price.
             tier.v = Tier.Bronze;
-            player.SpendGem((int)GetPrice());
+            player.SpendGem(GetPrice());
         };
         // An owned champion starts at Bronze, as a bought one does: tier rows (ad gold, upgrade unlocks) start there.
         tier = new Updatable<Tier>(isPurchased ? Tier.Bronze : Tier.UnRanked);
@@ -171,7 +171,7 @@ public class ChampionCard : Product, ISave
     {
         AdManager.Show("rewardedVideo", ()=> {
             Debug.Log("OnSuccess");
-            gold += (int)adGold;
+            gold += adGold;
             player.AdGold();
 
             if(OnSuccess != null) OnSuccess();
@@ -275,14 +275,14 @@ public class ChampionCard : Product, ISave
     public bool CanUpgrade(Upgrade upgrade)
     {
         // Compares whole-number amounts: a price of 120 needs at least 120 gold.
-        return (int)upgrade.GetPrice() <= (int)this.gold;
+        return upgrade.GetPrice() <= this.gold;
     }
 
     public bool Upgrade(Upgrade upgrade)
     {
         if(!CanUpgrade(upgrade))
             return false;
-        gold.Spend((int)upgrade.GetPrice());
+        gold.Spend(upgrade.GetPrice());
 
         return true;
     }
@@ -317,7 +317,7 @@ public class ChampionCard : Product, ISave
     public void FromSaveData(JSONObject json)
     {
         // Initialize sets the tier from the save and may skip update events, unlike assigning v.
-        tier.Initialize((Tier)(int)json["tier"].lng);
+        tier.Initialize((Tier)json["tier"].lng);
         isPurchased = json["isPurchased"].b;
         gold.Assigned(json);
         

@@ -188,7 +188,7 @@ public abstract class Quest : ISave
             case Credit.Type.Gold:
                 // Gold goes to the quest's champion, not to the player, so a gold reward needs a
                 // champion id that resolves.
-                AdvStaticComponent<Player>.instance.GetChampion(championId).AcquireGold((int)reward);
+                AdvStaticComponent<Player>.instance.GetChampion(championId).AcquireGold(reward);
                 break;
             default:
                 throw new Exception(reward.type.ToString());
