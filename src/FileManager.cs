@@ -90,7 +90,7 @@ public class FileManager : AdvSingletonComponent<FileManager>
         {
             // ConvertData edits realData in place, so the returned realData already holds the
             // upgrades.
-            data = ConvertData(realData, version, instance.version);
+            ConvertData(realData, version, instance.version);
         }
 
         return realData;
@@ -150,8 +150,7 @@ public class FileManager : AdvSingletonComponent<FileManager>
                 case 5:
                     {
                         var quest = LoadData(QUEST_PATH);
-                        JSONObject parentData;
-                        parentData = new JSONObject();
+                        JSONObject parentData = new JSONObject();
                         var arr = new JSONObject();
                         var id = quest["quest id"].lng.ToString();
                         var currentProgress = (int)quest["save data"]["currentProgress"].lng;
@@ -190,8 +189,7 @@ public class FileManager : AdvSingletonComponent<FileManager>
                                 "404",
                             };
 
-                            JSONObject mainQuests;
-                            mainQuests = new JSONObject();
+                            JSONObject mainQuests = new JSONObject();
                             foreach (var id in mainQuestIds)
                             {
                                 var save = new JSONObject();
@@ -233,8 +231,7 @@ public class FileManager : AdvSingletonComponent<FileManager>
                                 "404",
                             };
 
-                            JSONObject mainQuests;
-                            mainQuests = new JSONObject();
+                            JSONObject mainQuests = new JSONObject();
                             foreach (var id in mainQuestIds)
                             {
                                 var save = new JSONObject();
@@ -261,8 +258,7 @@ public class FileManager : AdvSingletonComponent<FileManager>
                                 "404",
                             };
 
-                            JSONObject mainQuests;
-                            mainQuests = new JSONObject();
+                            JSONObject mainQuests = new JSONObject();
                             foreach (var id in mainQuestIds)
                             {
                                 var save = new JSONObject();

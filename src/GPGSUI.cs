@@ -29,29 +29,27 @@ public class GPGSUI : MonoBehaviour
     {
         UpdateUI();
 
-        Action<Action> SignIn = this.SignIn;
-
         signButton.onClick.AddListener(() =>
         {
             if (signed) MessageUI.Float("이미 로그인 되어 있음");
-            else SignIn.Invoke(null);
+            else SignIn(null);
         });
 
         leaderButton.onClick.AddListener(() =>
         {
-            if (!signed) SignIn.Invoke(PlayGamesPlatform.Instance.ShowLeaderboardUI);
+            if (!signed) SignIn(PlayGamesPlatform.Instance.ShowLeaderboardUI);
             else PlayGamesPlatform.Instance.ShowLeaderboardUI();
         });
 
         achievButton.onClick.AddListener(() =>
         {
-            if (!signed) SignIn.Invoke(PlayGamesPlatform.Instance.ShowAchievementsUI);
+            if (!signed) SignIn(PlayGamesPlatform.Instance.ShowAchievementsUI);
             else PlayGamesPlatform.Instance.ShowAchievementsUI();
         });
 
         saveButton.onClick.AddListener(() =>
         {
-            if (!signed) SignIn.Invoke(Save);
+            if (!signed) SignIn(Save);
             else
             {
                 var loading = Loading.Wait("파일 저장중... ");
@@ -101,7 +99,7 @@ public class GPGSUI : MonoBehaviour
                 });
             };
             
-            if (!signed) SignIn.Invoke(LoadGame);
+            if (!signed) SignIn(LoadGame);
             else LoadGame.Invoke();
         });
     }

@@ -82,9 +82,7 @@ public class Player_Quest : ISave
 
 	Quest NewQuest( string id )
 	{
-		Quest quest = null;
-
-		quest = Quest.Generate( id );
+		Quest quest = Quest.Generate( id );
 
         mainQuests.Add( quest );
 		quest.OnClear += () =>

@@ -20,7 +20,7 @@ public class TimeManager : AdvStaticComponent<TimeManager>
         // Keys are copied to a list first so entries can be removed while iterating.
         foreach (var o in timeScales.Keys.ToList())
         {
-            float timeScale = timeScales[o].Item1, toTime = timeScales[o].Item2;
+            float toTime = timeScales[o].Item2;
                 
             if (toTime < Time.unscaledTime)
             {

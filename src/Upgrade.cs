@@ -49,8 +49,7 @@ public class Upgrade : Product, ISave
 
 	public JSONObject ToSaveData()
 	{
-		JSONObject json = new JSONObject( level );
-		return json;
+		return new JSONObject( level );
 	}
 
 	public void FromSaveData( JSONObject json )
