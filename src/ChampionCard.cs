@@ -221,9 +221,9 @@ public class ChampionCard : Product, ISave
         // Clearing a stage unlocks the next tier, never lowering one already reached; the new tier is announced.
         if(this.tier < tier+1)
         {
-            // A first clear of a tier above index 2 sets store-prompt flags; the second keeps any saved value,
+            // A first clear of a tier above Silver sets store-prompt flags; the second keeps any saved value,
             // defaulting to 1.
-            if((int)tier > 2)
+            if(tier > Tier.Silver)
             {
                 PlayerPrefs.SetString("STORE EVENT SENDER", "gold clear");
                 PlayerPrefs.SetInt("GO ANDROID STORE", PlayerPrefs.GetInt("GO ANDROID STORE", 1));
