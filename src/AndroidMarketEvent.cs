@@ -43,7 +43,7 @@ public class AndroidMarketEvent : MonoBehaviour
     public void Float()
     {
         // A missing key yields PlayerPrefs' default string.
-        var senderKey = PlayerPrefs.GetString("STORE EVENT SENDER");
-        this.Float(senderKey);
+        var sender = PlayerPrefs.GetString("STORE EVENT SENDER");
+        this.Float(sender);
     }
 }
