@@ -58,10 +58,10 @@ public class Credit : ISave
         }
 
         // Any run of white space between number and type counts as one separator, as in CanParse.
-        var splited = str.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        var parts = str.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 
-        var amount = splited[0].ToInt();
-        var typeString = splited[1];
+        var amount = parts[0].ToInt();
+        var typeString = parts[1];
 
         // Mixed case such as "GOLD" fails CanParse, while "Gold" and "gold" both map here after
         // ToLower.

@@ -18,13 +18,13 @@ public class TimeManager : AdvStaticComponent<TimeManager>
     void Update()
     {
         // Keys are copied to a list first so entries can be removed while iterating.
-        foreach (var o in timeScales.Keys.ToList())
+        foreach (var key in timeScales.Keys.ToList())
         {
-            float toTime = timeScales[o].Item2;
+            float toTime = timeScales[key].Item2;
                 
             if (toTime < Time.unscaledTime)
             {
-                timeScales.Remove(o);
+                timeScales.Remove(key);
             }
         }
             
@@ -36,9 +36,9 @@ public class TimeManager : AdvStaticComponent<TimeManager>
             
         {
             float timeScale = 1;
-            foreach (var vt in timeScales.Values)
+            foreach (var request in timeScales.Values)
             {
-                timeScale *= vt.Item1;
+                timeScale *= request.Item1;
             }
             Time.timeScale = timeScale;
                 
