@@ -125,7 +125,7 @@ public class ChampionCard : Product, ISave
 
         // Conditions are built once every champion exists, since each looks another champion up by
         // id.
-        player.OnInitializeChampions += InitializePurchaeConditions;
+        player.OnInitializeChampions += InitializePurchaseConditions;
 
         if(data.isDefaultChampion)
             isPurchased = true;
@@ -135,7 +135,7 @@ public class ChampionCard : Product, ISave
             isPurchased = true;
             // Buying sets the tier to Bronze and spends gems at the current price.
             tier.v = Tier.Bronze;
-            player.SpendGem((int)GetPrice());
+            player.SpendGem(GetPrice());
         };
         // An owned champion starts at Bronze, as a bought one does: tier rows (ad gold, upgrade unlocks) start there.
         tier = new Updatable<Tier>(isPurchased ? Tier.Bronze : Tier.UnRanked);
@@ -171,7 +171,7 @@ public class ChampionCard : Product, ISave
     {
         AdManager.Show("rewardedVideo", ()=> {
             Debug.Log("OnSuccess");
-            gold += (int)adGold;
+            gold += adGold;
             player.AdGold();
 
             if(OnSuccess != null) OnSuccess();
@@ -197,14 +197,14 @@ public class ChampionCard : Product, ISave
     public bool CanStart(Tier tier) { return tier == Tier.Bronze || tier <= this.tier; }
     
     public IEnumerable<Buff> GetSkinBuffs() { return skins.Where(skin=>skin.hasBuff && skin.isPurchased).Select(skin=>skin.buff); }
-    private void InitializePurchaeConditions()
+    private void InitializePurchaseConditions()
     {
         purchaseConditions = new List<PurchaseCondition>();
         foreach(var conditionData in data.purchaseConditions)
         {
             purchaseConditions.Add(new PurchaseCondition(player, conditionData));
         }
-        player.OnInitializeChampions -= InitializePurchaeConditions;
+        player.OnInitializeChampions -= InitializePurchaseConditions;
     }
     public override Credit GetPrice()
     {
@@ -221,9 +221,9 @@ public class ChampionCard : Product, ISave
         // Clearing a stage unlocks the next tier, never lowering one already reached; the new tier is announced.
         if(this.tier < tier+1)
         {
-            // A first clear of a tier above index 2 sets store-prompt flags; the second keeps any saved value,
+            // A first clear of a tier above Silver sets store-prompt flags; the second keeps any saved value,
             // defaulting to 1.
-            if((int)tier > 2)
+            if(tier > Tier.Silver)
             {
                 PlayerPrefs.SetString("STORE EVENT SENDER", "gold clear");
                 PlayerPrefs.SetInt("GO ANDROID STORE", PlayerPrefs.GetInt("GO ANDROID STORE", 1));
@@ -275,14 +275,14 @@ public class ChampionCard : Product, ISave
     public bool CanUpgrade(Upgrade upgrade)
     {
         // Compares whole-number amounts: a price of 120 needs at least 120 gold.
-        return (int)upgrade.GetPrice() <= (int)this.gold;
+        return upgrade.GetPrice() <= this.gold;
     }
 
     public bool Upgrade(Upgrade upgrade)
     {
         if(!CanUpgrade(upgrade))
             return false;
-        gold.Spend((int)upgrade.GetPrice());
+        gold.Spend(upgrade.GetPrice());
 
         return true;
     }
@@ -317,7 +317,7 @@ public class ChampionCard : Product, ISave
     public void FromSaveData(JSONObject json)
     {
         // Initialize sets the tier from the save and may skip update events, unlike assigning v.
-        tier.Initialize((Tier)(int)json["tier"].lng);
+        tier.Initialize((Tier)json["tier"].lng);
         isPurchased = json["isPurchased"].b;
         gold.Assigned(json);
         

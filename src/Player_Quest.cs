@@ -82,9 +82,7 @@ public class Player_Quest : ISave
 
 	Quest NewQuest( string id )
 	{
-		Quest quest = null;
-
-		quest = Quest.Generate( id );
+		Quest quest = Quest.Generate( id );
 
         mainQuests.Add( quest );
 		quest.OnClear += () =>
@@ -138,9 +136,9 @@ public class Player_Quest : ISave
 		}
 		saveData["main quests"] = main;
 		saveData["cleared quests"] = JSONObject.arr;
-		foreach( var quest in clearedQuests )
+		foreach( var questId in clearedQuests )
 		{
-			saveData["cleared quests"].Add( quest );
+			saveData["cleared quests"].Add( questId );
 		}
 
 		return saveData;
