@@ -135,7 +135,7 @@ public class ChampionCard : Product, ISave
             isPurchased = true;
             // Buying sets the tier to Bronze and spends gems at the current price.
             tier.v = Tier.Bronze;
-            player.SpendGem(GetPrice());
+            player.SpendGem((int)GetPrice());
         };
         // An owned champion starts at Bronze, as a bought one does: tier rows (ad gold, upgrade unlocks) start there.
         tier = new Updatable<Tier>(isPurchased ? Tier.Bronze : Tier.UnRanked);
@@ -275,14 +275,14 @@ public class ChampionCard : Product, ISave
     public bool CanUpgrade(Upgrade upgrade)
     {
         // Compares whole-number amounts: a price of 120 needs at least 120 gold.
-        return upgrade.GetPrice() <= this.gold;
+        return (int)upgrade.GetPrice() <= (int)this.gold;
     }
 
     public bool Upgrade(Upgrade upgrade)
     {
         if(!CanUpgrade(upgrade))
             return false;
-        gold.Spend(upgrade.GetPrice());
+        gold.Spend((int)upgrade.GetPrice());
 
         return true;
     }
