@@ -13,7 +13,6 @@ namespace UnityEngine
         Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
         Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
     }
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
     public static class Application
     {
@@ -36,7 +35,6 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static string version => "1.0";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
         public static void OpenURL(string url) => Debug.Log("[Application.OpenURL] " + url);
         public static void Quit()
         {
